@@ -1,0 +1,17 @@
+using Unity;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using CYBERIO.Invoice.ViewModel;
+using CYBERIO.Invoice.Workflow;
+
+namespace CYBERIO.Invoice.App;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class AwardListPage : BasePage
+{
+	public AwardListPage()
+	{
+		// Builds the XAML-defined layout; named elements stay null until this runs.
+		InitializeComponent();
+	}
+}

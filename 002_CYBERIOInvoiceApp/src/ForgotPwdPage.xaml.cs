@@ -1,0 +1,17 @@
+using CYBERIO.Invoice.ViewModel;
+using CYBERIO.Invoice.DomainModel;
+using CYBERIO.Invoice.LocalAccess;
+
+namespace CYBERIO.Invoice.App
+{
+    public partial class ForgotPwdPage : BasePage
+    {
+        /// <summary>
+        /// Sets no BindingContext; the XAML bindings need one assigned elsewhere.
+        /// </summary>
+        public ForgotPwdPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace CYBERIO.Invoice.App;
+
+using CommunityToolkit.Maui.Core.Extensions;
+using Microsoft.Maui.Storage;
+using CYBERIO.Invoice.ViewModel;
+using Newtonsoft.Json;
+using static CYBERIO.Invoice.App.ConstantParameter;
+
+public partial class HomePage : BasePage
+{
+}

@@ -1,0 +1,10 @@
+using CYBERIO.Invoice.RemoteAccess;
+namespace CYBERIO.Invoice.App
+{
+    public class ListViewSortableEffect : RoutingEffect
+    {
+        public ListViewSortableEffect( )
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using CommunityToolkit.Mvvm.Messaging;
+using CYBERIO.Invoice.Resource.Assets;
+using CYBERIO.Invoice.ViewModel;
+using CYBERIO.Resource.Assets;
+using CYBERIO.Resource.Messenger;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Layouts;
+
+namespace CYBERIO.Invoice.App;
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class QAAnswerPage : BasePage
+{
+    public QAAnswerPage()
+    {
+        // Builds the XAML tree, which also creates the QAAnswerViewModel set as BindingContext.
+        InitializeComponent();
+       
+    }
+}

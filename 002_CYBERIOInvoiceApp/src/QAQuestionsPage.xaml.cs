@@ -1,0 +1,10 @@
+namespace CYBERIO.Invoice.App;
+
+public partial class QAQuestionsPage : BasePage
+{
+    public QAQuestionsPage()
+    {
+        // Also builds the QAQuestionsViewModel that the XAML sets as BindingContext.
+        InitializeComponent();
+    }
+}

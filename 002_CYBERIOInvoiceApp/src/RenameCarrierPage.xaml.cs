@@ -1,0 +1,23 @@
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using CYBERIO.Invoice.DomainModel;
+using CYBERIO.Invoice.ViewModel;
+using CommunityToolkit.Maui.Core.Platform;
+using CommunityToolkit.Maui.Alerts;
+
+
+namespace CYBERIO.Invoice.App
+{
+    public partial class RenameCarrierPage : BasePage
+    {
+        /// <summary>
+        /// Sets no BindingContext; the caller supplies one with CardItem, CarrierTypeC and
+        /// OnSubmit.
+        /// </summary>
+        public RenameCarrierPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

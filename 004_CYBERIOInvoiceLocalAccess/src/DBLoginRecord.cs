@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace CYBERIO.Invoice.LocalAccess
+{
+    [Table("LoginRecord")]
+    public class DBLoginRecord : LoginRecord
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using CommunityToolkit.Mvvm.DependencyInjection;
+using CommunityToolkit.Mvvm.Input;
+using CYBERIO.Invoice.Response;
+
+namespace CYBERIO.Invoice.ViewModel
+{
+    /// <summary>
+    /// Placeholder view model with no state or commands.
+    /// </summary>
+    public class MyBarCodeViewModel : BaseViewModel
+    {
+        public MyBarCodeViewModel()
+        {
+        }
+    }
+}
