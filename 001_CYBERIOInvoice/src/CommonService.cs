@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CYBERIO.Invoice.DomainModel;
 using Newtonsoft.Json;
 
 namespace CYBERIO.Invoice
@@ -375,7 +374,7 @@ namespace CYBERIO.Invoice
                         localCommonRepository.UpdateAppVersion(data);
                     }
 
-                    var checkResult = CheckResult(resp);
+                    var checkResult = CheckResult<VersionCheckInfo>(resp);
 
                     if (checkResult != null)
                         return checkResult;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice
 {

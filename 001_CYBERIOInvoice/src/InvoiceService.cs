@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CYBERIO.Invoice.Gzip;
 using static CYBERIO.Invoice.CYBERIOExtensions;
-using CYBERIO.Invoice.Core.Extensions;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using System.Globalization;

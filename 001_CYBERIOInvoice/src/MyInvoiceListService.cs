@@ -1,5 +1,3 @@
-using CYBERIO.Invoice.AbstractFramework;
-using CYBERIO.Invoice.DomainModel;
 using Newtonsoft.Json;
 
 namespace CYBERIO.Invoice;

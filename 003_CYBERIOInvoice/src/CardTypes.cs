@@ -33,5 +33,9 @@ namespace CYBERIO.Invoice
 		/// 會員卡
 		/// </summary>
 		MembershipCard,
+		Icash = iCash,
+		IPass = iPass,
+		HappyCard,
+		CreditCard,
 	}
 }

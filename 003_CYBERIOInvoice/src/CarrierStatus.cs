@@ -17,5 +17,6 @@ namespace CYBERIO.Invoice
 		/// 手動輸入加入
 		/// </summary>
 		Manually,
+		Winning, UnKnowHave, Waiting, Pending, C, P, Fraudulent, Excluded, Unknown, Paper, Normal, None, Delete, ClassifiedCarrier,
 	}
 }

@@ -25,5 +25,34 @@ namespace CYBERIO.Invoice
         /// 過期作廢
         /// </summary>
         Expired = 4,
+        NONE = NoResult,
+        None = NoResult,
+        Win = GotPrize,
+        Winning = GotPrize,
+        HasPrize = GotPrize,
+        /// <summary>
+        /// 中獎(遠端狀態)
+        /// </summary>
+        O = GotPrize,
+        Lose = LostPrize,
+        Donate = Donated,
+        /// <summary>
+        /// 尚未開獎
+        /// </summary>
+        NotYet = 5,
+        /// <summary>
+        /// 超出對獎期間
+        /// </summary>
+        OutOfRange = 6,
+        /// <summary>
+        /// 已折讓作廢
+        /// </summary>
+        Reversed = 7,
+        Normal = 8,
+        NormalHit = 9,
+        NormalNoHit = 10,
+        NormalHitNoBuyerBan = 11,
+        NormalNoHitButNationalAmount = 12,
+        IssueHit = 13,
     }
 }

@@ -1,0 +1,10 @@
+namespace CYBERIO.Invoice
+{
+	/// <summary>
+	/// 掃描裁切範圍
+	/// </summary>
+	public class CropRect
+	{
+
+	}
+}

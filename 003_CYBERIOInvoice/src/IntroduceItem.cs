@@ -1,0 +1,10 @@
+namespace CYBERIO.Invoice
+{
+	/// <summary>
+	/// APP導覽
+	/// </summary>
+	public class IntroduceItem
+	{
+
+	}
+}
