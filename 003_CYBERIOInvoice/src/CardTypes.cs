@@ -33,9 +33,9 @@ namespace CYBERIO.Invoice
 		/// 會員卡
 		/// </summary>
 		MembershipCard,
-		Icash = iCash,
-		IPass = iPass,
 		HappyCard,
 		CreditCard,
+		Icash = iCash,
+		IPass = iPass,
 	}
 }

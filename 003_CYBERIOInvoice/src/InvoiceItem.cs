@@ -120,6 +120,11 @@ namespace CYBERIO.Invoice
 		public virtual PrizeData PrizeData { get; set; }
 
 		/// <summary>
+		/// 中獎金額 (list sorting; 0 for donated invoices)
+		/// </summary>
+		public int PrizeAmount { get; set; }
+
+		/// <summary>
 		/// 隨機碼
 		/// </summary>
 		public string RandomNumber { get; set; }

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Threading.Tasks;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Model;
 using Microsoft.Maui.Graphics;
 using Unity;
 
@@ -19,9 +17,9 @@ namespace CYBERIO.Invoice.ViewModel
         /// </returns>
         public async Task<bool> OnStartAsync()
         {
-            // The toast flag is on only here at start, so a version message is shown to the user
-            // at launch but not on resume.
-            var response = await ServiceContext.CommonService.CheckAppVersion(isToast: true, versionNumber: UnityContext.AppVersionService.GetVersionNumber());
+            // The start flag is on only here, so the server is always asked at launch, while a
+            // resume within 10 minutes of the last check compares the cached version.
+            var response = await ServiceContext.CommonService.CheckAppVersion(isStart: true, currentVer: UnityContext.AppVersionService.GetVersionNumber());
             return await CheckResultAsync(response);
         }
 
@@ -32,7 +30,7 @@ namespace CYBERIO.Invoice.ViewModel
         {
             // Resume checks quietly; the result is awaited but ignored, and the prize-check flag
             // is refreshed whether or not the check passes.
-            var response = await ServiceContext.CommonService.CheckAppVersion(isToast: false, versionNumber: UnityContext.AppVersionService.GetVersionNumber());
+            var response = await ServiceContext.CommonService.CheckAppVersion(isStart: false, currentVer: UnityContext.AppVersionService.GetVersionNumber());
             await CheckResultAsync(response);
             await SetCheckPrizeFlag();            
         }

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {
@@ -265,13 +264,13 @@ namespace CYBERIO.Invoice.ViewModel
         public override void OnAppearing()
         {
             base.OnAppearing();
-            this.UnityContext.DeviceService.DisableScreenShot();
+            UnityContext.DeviceService.DisableScreenShot();
         }
 
         public override void OnDisappearing()
         {
             base.OnDisappearing();
-            this.UnityContext.DeviceService.EnableScreenShot();
+            UnityContext.DeviceService.EnableScreenShot();
         }
 
     }

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
 namespace CYBERIO.Invoice.ViewModel
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using Newtonsoft.Json;
 using System.Net.Mail;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows.Input;
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 

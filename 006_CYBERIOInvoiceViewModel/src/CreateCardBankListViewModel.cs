@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,10 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using DataAccess;
 using Microsoft.Maui.Controls;
-using CYBERIO.Service;
 using Newtonsoft.Json;
 using System.Globalization;
 using System.ComponentModel.DataAnnotations;
@@ -51,7 +50,7 @@ namespace CYBERIO.Invoice.ViewModel
 				// the next page is pushed.
 				if (Device.RuntimePlatform == "iOS")
 				{
-					MessagingCenter.Send(this, "ClosePicker");
+					WeakReferenceMessenger.Default.Send("ClosePicker", "ClosePicker");
 					await Task.Delay(500);
 				}
 				await NavigateAsync(new CreateCardBankListViewModel() { OnSelectBank = OnSelectBank });
@@ -502,7 +501,7 @@ namespace CYBERIO.Invoice.ViewModel
 			{
 				if (Device.RuntimePlatform == "iOS")
 				{
-					MessagingCenter.Send(this, "ClosePicker");
+					WeakReferenceMessenger.Default.Send("ClosePicker", "ClosePicker");
 					await Task.Delay(500);
 				}
 				await NavigateAsync(new MembershipCardShopListViewModel() { OnSelectedShop = OnSelecedtShop });
@@ -1122,7 +1121,7 @@ namespace CYBERIO.Invoice.ViewModel
 							// The form is reset and the new item broadcast before navigating back,
 							// so the list can add it without reloading.
 							CleanDate(model);
-							MessagingCenter.Send<BaseViewModel, InvoiceItem>(this, "OnAddMyInvoice", data);
+							WeakReferenceMessenger.Default.Send(data, "OnAddMyInvoice");
 							await NavigationService.NavigateAsync(PageKeys.CreateInvoiceBack, null);//回上一頁
 						}
 					}

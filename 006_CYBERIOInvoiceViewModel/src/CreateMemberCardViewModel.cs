@@ -1,5 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.ServiceProxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.ServiceProxy;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using CommunityToolkit.Mvvm.ComponentModel;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {

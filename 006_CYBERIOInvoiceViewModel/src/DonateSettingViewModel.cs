@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

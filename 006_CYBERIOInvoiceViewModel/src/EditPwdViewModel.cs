@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
 using System.Windows.Input;

@@ -24,7 +24,7 @@ namespace CYBERIO.Invoice.ViewModel
             this.OnGoHome = new DelayCommand(async () =>
             {
                 //註記已看過導引頁
-                this.UnityContext.UserInfoService.SetGuideStetting(true);
+                UnityContext.UserInfoService.SetGuideStetting(true);
 
                 if (this.CurrentUser != null)
                 {

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using CYBERIO.Invoice;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
@@ -410,7 +411,7 @@ namespace CYBERIO.Invoice.ViewModel
                     if (data.Result.CustomerServiceUpdate)
                     {
                         await ServiceContext.CommonService.SetSystemValue(SystemKey.ReloadMenu, data.Result.CustomerServiceUpdate);
-                        MessagingCenter.Send<BaseViewModel>(this, SystemKey.ReloadMenu);
+                        WeakReferenceMessenger.Default.Send<BaseViewModel, string>(this, SystemKey.ReloadMenu);
                     }
 
                     //圖片輪播
@@ -520,7 +521,7 @@ namespace CYBERIO.Invoice.ViewModel
         {
             if (ReloadMethodList != null && ReloadMethodList.Any() && ReloadMethodList.Contains(SystemKey.ReloadMenu))
             {
-                MessagingCenter.Send<BaseViewModel>(this, SystemKey.ReloadMenu);
+                WeakReferenceMessenger.Default.Send<BaseViewModel, string>(this, SystemKey.ReloadMenu);
             }
         }
 

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel.Response;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

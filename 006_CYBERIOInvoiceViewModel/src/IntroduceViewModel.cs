@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using System;
 using System.Collections.Generic;
 
@@ -34,7 +33,7 @@ namespace CYBERIO.Invoice.ViewModel
             using (this.LoadingScope)
             {
 
-                var req = await this.ServiceContext.CommonService.GetAppNavigation();
+                var req = await ServiceContext.CommonService.GetAppNavigation();
 
                 if (this.CheckResult(req))
                 {

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui.ApplicationModel;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,8 +103,7 @@ namespace CYBERIO.Invoice.ViewModel
 
             this.OnAddresss = new DelayCommand<string>((address) =>
             {
-                this
-                .UnityContext
+                UnityContext
                 .DeviceService
                 .OpenGoogleMap(address);
             });

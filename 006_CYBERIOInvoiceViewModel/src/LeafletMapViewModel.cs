@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui.Devices.Sensors;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using Microsoft.Maui.ApplicationModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
@@ -102,30 +101,27 @@ namespace CYBERIO.Invoice.ViewModel
                     {
                         var result = await ServiceContext.UserService.Login(new LoginInfo()
                         {
-                            DeviceID = await this.UnityContext.DeviceService.GetDeviceID(false),
+                            DeviceID = await UnityContext.DeviceService.GetDeviceID(false),
                             Id = this.Mobile,
                             VerifyCode = this.VerifyCode,
                             Platform = Microsoft.Maui.Controls.Device.RuntimePlatform,
-                            PushToken = this.UnityContext.DeviceService.GetPushId(),
+                            PushToken = UnityContext.DeviceService.GetPushId(),
                         });
 
                         if (this.CheckResult(result, false) && result.Result != null)
                         {
                             // Prizes are stored before CurrentUser is set, and both happen before
                             // the push, widget and store-list steps that read the barcode.
-                            await this.ServiceContext.InvoiceService.UpdatePrizes(result.Result.PrizeInfoList, result.Result.User);
+                            await ServiceContext.InvoiceService.UpdatePrizes(result.Result.PrizeInfoList, result.Result.User);
                             this.CurrentUser = result.Result.User;
-                            this.UnityContext.DeviceService.SetiOSGroupData(this.CurrentUser.MobileBarcode);
-                            this
-                                .UnityContext
+                            UnityContext.DeviceService.SetiOSGroupData(this.CurrentUser.MobileBarcode);
+                            UnityContext
                                 .DeviceService
                                 .SubscribePush(SystemKey.PushTopicAward);
-                            this
-                                .UnityContext
+                            UnityContext
                                 .DeviceService
                                 .SubscribePush(SystemKey.PushTopicAll);
-                            this
-                                .UnityContext
+                            UnityContext
                                 .DeviceService
                                 .UpdateWidget(this.CurrentUser.MobileBarcode);
                             var resq = await ServiceContext.UserService.GetStoreList(CurrentUser.MobileBarcode);
@@ -148,14 +144,14 @@ namespace CYBERIO.Invoice.ViewModel
 
             // Screenshots are blocked while credentials are on screen and allowed again when the
             // page goes.
-            this.UnityContext.DeviceService.DisableScreenShot();
+            UnityContext.DeviceService.DisableScreenShot();
         }
 
         public override void OnDisappearing()
         {
             base.OnDisappearing();
 
-            this.UnityContext.DeviceService.EnableScreenShot();
+            UnityContext.DeviceService.EnableScreenShot();
         }
     }
 }

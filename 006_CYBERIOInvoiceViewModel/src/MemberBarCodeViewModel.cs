@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using CYBERIO.Invoice.Service;
 using Microsoft.Maui.Controls;
 using Unity;
 using CommunityToolkit.Mvvm.Input;

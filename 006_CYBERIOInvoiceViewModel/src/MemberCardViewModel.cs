@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Response;
-using CYBERIO.Invoice.Service.Services;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using System;

@@ -1,6 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.Response;
-using CYBERIO.Invoice.Service.Services;
 using Microsoft.Maui.Controls;
 using System;
 using System.Collections.Generic;

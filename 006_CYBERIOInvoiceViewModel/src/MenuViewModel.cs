@@ -1,6 +1,4 @@
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Response;
-using CYBERIO.Invoice.Service.Services;
+using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Controls;
@@ -213,7 +211,7 @@ namespace CYBERIO.Invoice.ViewModel
 
             // Another view model can send ReloadMenu to refresh the contacts; the task is not
             // awaited.
-            MessagingCenter.Subscribe<BaseViewModel>(this, SystemKey.ReloadMenu, (sender) =>
+            WeakReferenceMessenger.Default.Register<BaseViewModel, string>(this, SystemKey.ReloadMenu, (recipient, sender) =>
             {
                 GetAboutApp();
             });

@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.Response;
 
 namespace CYBERIO.Invoice.ViewModel
 {

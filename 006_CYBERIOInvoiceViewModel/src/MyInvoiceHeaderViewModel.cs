@@ -1,5 +1,4 @@
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
 
 namespace CYBERIO.Invoice.ViewModel
 {

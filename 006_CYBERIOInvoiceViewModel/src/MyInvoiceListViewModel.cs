@@ -1,6 +1,5 @@
+using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Input;
-using CYBERIO.Invoice.Web.API.DomainModel._12958;
-using CYBERIO.Invoice.Web.API.DomainModel._9335;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using System;
@@ -225,7 +224,7 @@ namespace CYBERIO.Invoice.ViewModel
 
         private void AddScanInv()
         {
-            MessagingCenter.Subscribe<BaseViewModel, InvoiceItem>(this, "OnAddMyInvoice", async (sender, e) =>
+            WeakReferenceMessenger.Default.Register<InvoiceItem, string>(this, "OnAddMyInvoice", async (recipient, e) =>
             {
                 if (MonthViewModel.CurrentValue == e.InvPeriod)
                 {

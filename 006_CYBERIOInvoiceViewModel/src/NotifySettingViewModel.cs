@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Library;
 
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;

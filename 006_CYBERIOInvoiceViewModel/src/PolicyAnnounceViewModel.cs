@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using System.ComponentModel.DataAnnotations;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Library;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.ComponentModel.DataAnnotations;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Library;
 
 using Microsoft.Maui.ApplicationModel;
 

@@ -1,7 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Library;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
 using CYBERIO.Invoice;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Library;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -1,7 +1,7 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.Linq;
 using System.Windows.Input;
-using GarlaNor.Utilities;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.ViewModel
@@ -232,7 +232,7 @@ namespace CYBERIO.Invoice.ViewModel
                 new System.Collections.Generic.List<InvoiceItem> { invoiceItem }, CurrentUser);
             CheckResult(saveResp, true);
             // Subscribers are notified even when the save response fails the check.
-            MessagingCenter.Send<BaseViewModel, InvoiceItem>(this, "OnAddMyInvoice", invoiceItem);
+            WeakReferenceMessenger.Default.Send(invoiceItem, "OnAddMyInvoice");
 
             KeepAnalyzing();
         }

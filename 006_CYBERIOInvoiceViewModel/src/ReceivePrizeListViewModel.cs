@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using GarlaNor.Utilities;
 
 namespace CYBERIO.Invoice.ViewModel;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GarlaNor.Utilities;
 using Microsoft.Maui.Devices.Sensors;
 
 namespace CYBERIO.Invoice.ViewModel;

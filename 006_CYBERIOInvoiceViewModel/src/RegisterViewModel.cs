@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GarlaNor.Utilities;
 
 namespace CYBERIO.Invoice.ViewModel;
 

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using GarlaNor.Utilities;
 
 namespace CYBERIO.Invoice.ViewModel
 {

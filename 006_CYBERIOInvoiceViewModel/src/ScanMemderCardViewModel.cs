@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using GarlaNor.Utilities;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.ViewModel
@@ -153,7 +152,7 @@ namespace CYBERIO.Invoice.ViewModel
             {
                 // Only the Add action goes on to manual entry. Other actions return to the
                 // previous page.
-                if (memberCard.Action == Domain.ModelReq.CreatCardType.Add)
+                if (memberCard.Action == ActionType.Add)
                 {
                     await NavigateAsync(new ManuallyStoreViewModel(memberCard) { Title = Wordings.ManuallyTitle });
                 }

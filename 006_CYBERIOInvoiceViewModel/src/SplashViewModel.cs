@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
-using GarlaNor.Utilities;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.ViewModel

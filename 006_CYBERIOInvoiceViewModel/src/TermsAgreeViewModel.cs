@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using CYBERIO.Invoice.DomainModel.Enum;
-using CYBERIO.Invoice.Models.Request;
 
 namespace CYBERIO.Invoice.ViewModel
 {

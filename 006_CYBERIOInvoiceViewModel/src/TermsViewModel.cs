@@ -1,7 +1,4 @@
 using System;
-using CYBERIO.Invoice.DomainModel.Enum;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Models.Request;
 
 namespace CYBERIO.Invoice.ViewModel
 {

@@ -11,20 +11,20 @@ namespace CYBERIO.Invoice.ViewModel
         /// <summary>
         /// Fixed sample entries. The first and third are identical.
         /// </summary>
-        public List<CYBERIO.Invoice.DomainModel.TestItem> List { get; set; } = new List<CYBERIO.Invoice.DomainModel.TestItem>() {
+        public List<CYBERIO.Invoice.TestItem> List { get; set; } = new List<CYBERIO.Invoice.TestItem>() {
         
-        new CYBERIO.Invoice.DomainModel.TestItem() {
+        new CYBERIO.Invoice.TestItem() {
             BankAddr="台北市範例區測試路1號",
             BankName="範例銀行",
             BankNumber="20000000"
         },
-        new CYBERIO.Invoice.DomainModel.TestItem()
+        new CYBERIO.Invoice.TestItem()
         {
             BankAddr="台北市範例區示範路2號",
             BankName="示範銀行",
             BankNumber="20000000"
         },
-        new CYBERIO.Invoice.DomainModel.TestItem()
+        new CYBERIO.Invoice.TestItem()
         {
             BankAddr="台北市範例區測試路1號",
             BankName="範例銀行",
@@ -42,7 +42,7 @@ namespace CYBERIO.Invoice.ViewModel
             {
                 // A direct cast, so a parameter that is not a TestItem throws
                 // InvalidCastException.
-                CYBERIO.Invoice.DomainModel.TestItem item = (CYBERIO.Invoice.DomainModel.TestItem)items;
+                CYBERIO.Invoice.TestItem item = (CYBERIO.Invoice.TestItem)items;
                 // Other platforms do nothing on tap.
                 if (Device.RuntimePlatform == "iOS")
                 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using CYBERIO.Invoice.DomainModel.Enum;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Models.Request;
 
 namespace CYBERIO.Invoice.ViewModel
 {

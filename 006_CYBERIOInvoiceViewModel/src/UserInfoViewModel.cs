@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Input;
-using CYBERIO.Invoice.DomainModel;
-using CYBERIO.Invoice.Models.Request;
 
 namespace CYBERIO.Invoice.ViewModel
 {
