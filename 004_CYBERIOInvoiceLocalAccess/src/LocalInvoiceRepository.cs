@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -533,7 +532,7 @@ namespace CYBERIO.Invoice.LocalAccess
             var imageList = Table<DBTempInvoiceImage>().Where(i => i.InvNumPeriod.Equals(invNumPeriod));
             foreach (var dBTempInvoiceImage in imageList)
             {
-                Delete(dBTempInvoiceImage);
+                Delete<DBTempInvoiceImage>(dBTempInvoiceImage.Id);
             }
         }
     }

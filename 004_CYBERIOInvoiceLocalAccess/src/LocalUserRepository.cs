@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using SQLite;
 
 namespace CYBERIO.Invoice.LocalAccess
