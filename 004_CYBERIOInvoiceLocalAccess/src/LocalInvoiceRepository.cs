@@ -216,7 +216,7 @@ namespace CYBERIO.Invoice.LocalAccess
             var ivNums = dbItems.Select(c => c.InvNum + c.InvPeriod).ToArray();
             // One query fetches details for all items in the period, instead of one query per
             // item. Pairing with items happens in memory below.
-            var dbDetails = Table<DBInvoiceDetail>().Where(c => ivNums.Contains(c.InvNumPeriod)).ToList();
+            var dbDetails = Table<DBInvoiceDetail>().Where(c => Enumerable.Contains(ivNums, c.InvNumPeriod)).ToList();
 
             foreach (var item in dbItems)
             {
@@ -361,7 +361,7 @@ namespace CYBERIO.Invoice.LocalAccess
                 // The empty case is skipped, so no replace call is made when no item has details.
                 if (lstTempInvItem.Count > 0)
                 {
-                    InsertOrReplace(lstTempInvItem);
+                    lstTempInvItem.ForEach(c => InsertOrReplace(c));
                 }
 
                 Connection.Commit();
