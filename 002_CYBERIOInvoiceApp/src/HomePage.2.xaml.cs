@@ -1,6 +1,5 @@
 namespace CYBERIO.Invoice.App;
 
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Storage;
 using CYBERIO.Invoice.ViewModel;
 using Newtonsoft.Json;

@@ -1,5 +1,3 @@
-using CommunityToolkit.Maui.Core.Extensions;
-using CommunityToolkit.Maui.Core.Primitives;
 using Google.Apis.Auth.OAuth2.Responses;
 using System.Text.Json;
 namespace CYBERIO.Invoice.App;

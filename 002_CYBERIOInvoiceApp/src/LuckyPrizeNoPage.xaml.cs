@@ -4,13 +4,6 @@ namespace CYBERIO.Invoice.App;
 
 public partial class LuckyPrizeNoPage : ContentView
 {
-  
-    /// <summary>
-    /// Despite the Page suffix, this is a ContentView embedded in another page.
-    /// </summary>
-    public LuckyPrizeNoPage()
-    {
-        // Loads the XAML layout; named elements are null until this runs.
-        InitializeComponent();
-    }
+    // Despite the Page suffix, this is a ContentView embedded in another page; its constructor and
+    // hand-built layout are in LuckyPrizeNoPage.2.xaml.cs.
 }

@@ -1,13 +1,21 @@
 using System.Reflection;
+#if ANDROID
 using BottomNavigationBarMaui.Platforms.Android.Handlers;
+#endif
+using BottomNavigationBarMaui;
 using CommunityToolkit.Maui;
+#if ANDROID
 using CYBERIO.Invoice.App.Droid;
 using CYBERIO.Invoice.App.Effects;
-using CYBERIO.Invoice.AppLogic;
+#endif
 using CYBERIO.Invoice.ViewModel;
+#if ANDROID
 using Google.Android.Material.BottomNavigation;
+#endif
 using Microsoft.Extensions.Logging;
+#if ANDROID
 using Microsoft.Maui.Controls.Compatibility.Hosting;
+#endif
 using Microsoft.Maui.Controls.Platform;
 using Microsoft.Maui.Platform;
 using ZXing.Net.Maui;
@@ -98,6 +106,7 @@ namespace CYBERIO.Invoice.App
                     stackLayout.Spacing = 6;
                 }
             });
+#if ANDROID
             Microsoft.Maui.Handlers.ContentViewHandler.Mapper.AppendToMapping(nameof(CancelEntryBase), (handler, view) =>
             {
                 if (view is CancelEntryBase entryContainer)
@@ -140,7 +149,6 @@ namespace CYBERIO.Invoice.App
                     }
                 }
             });
-#if ANDROID
             AndroidBarCodeReader.Instance.Configure();
 #endif
 #if DEBUG

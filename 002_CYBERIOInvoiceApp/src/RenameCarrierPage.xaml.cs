@@ -3,8 +3,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.ViewModel;
-using CommunityToolkit.Maui.Core.Platform;
-using CommunityToolkit.Maui.Alerts;
 
 
 namespace CYBERIO.Invoice.App

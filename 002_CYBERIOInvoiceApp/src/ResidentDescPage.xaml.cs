@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Platform;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.App

@@ -7,12 +7,6 @@ public class TPButton : Button
     public static readonly BindableProperty FillBackgroundColorProperty =
     BindableProperty.Create("FillBackgroundColor", typeof(Color), typeof(TPButton), default(Color), BindingMode.OneWay, propertyChanging: null);
 
-    /// <summary>
-    /// Hides Button.Clicked, so handlers attached through a TPButton reference run only from
-    /// FireClick, not from taps.
-    /// </summary>
-    public event EventHandler? Clicked;
-
 
     public Color FillBackgroundColor
     {
@@ -31,10 +25,8 @@ public class TPButton : Button
 	
 	public void FireClick()
 	{
-		// The command runs before Clicked is raised. With no command bound, only the event fires.
-		Command?.Execute(CommandParameter);
-
-		Clicked?.Invoke(this, EventArgs.Empty);
+		// Button's own click: the command runs, then Clicked is raised.
+		SendClicked();
 	}
 
 }

@@ -1,0 +1,6 @@
+namespace CYBERIO.Invoice.App;
+
+/// <summary>DatePicker (Android's renderer sizes its text).</summary>
+public class TPDatePicker : DatePicker
+{
+}
