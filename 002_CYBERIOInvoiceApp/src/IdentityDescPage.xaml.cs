@@ -1,0 +1,9 @@
+namespace CYBERIO.Invoice.App;
+
+public partial class IdentityDescPage : BasePage
+{
+    public IdentityDescPage()
+    {
+        InitializeComponent();
+    }
+}

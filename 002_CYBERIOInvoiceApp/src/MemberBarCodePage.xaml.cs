@@ -1,0 +1,9 @@
+namespace CYBERIO.Invoice.App;
+
+public partial class MemberBarCodePage : BasePage
+{
+    public MemberBarCodePage()
+    {
+        InitializeComponent();
+    }
+}

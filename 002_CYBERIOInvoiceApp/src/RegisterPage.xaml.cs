@@ -1,0 +1,9 @@
+namespace CYBERIO.Invoice.App;
+
+public partial class RegisterPage : BasePage
+{
+    public RegisterPage()
+    {
+        InitializeComponent();
+    }
+}
