@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.ViewModel;
 using CYBERIO.Invoice.LocalAccess;
 using CYBERIO.Invoice.RemoteAccess;

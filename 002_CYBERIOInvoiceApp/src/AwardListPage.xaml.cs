@@ -2,7 +2,6 @@ using Unity;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using CYBERIO.Invoice.ViewModel;
-using CYBERIO.Invoice.Workflow;
 
 namespace CYBERIO.Invoice.App;
 

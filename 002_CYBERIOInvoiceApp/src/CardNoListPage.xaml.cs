@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.ViewModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,5 +1,4 @@
 using CYBERIO.Invoice.ViewModel;
-using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.LocalAccess;
 
 namespace CYBERIO.Invoice.App

@@ -1,4 +1,3 @@
-using Google.Apis.Auth.OAuth2.Responses;
 using System.Text.Json;
 namespace CYBERIO.Invoice.App;
 public partial class LoginPage : BasePage

@@ -1,5 +1,3 @@
-using CYBERIO.Invoice.App.Util.Maui;
-using CYBERIO.Invoice.ViewModel.MVVM;
 using CYBERIO.Invoice.ViewModel;
 
 namespace CYBERIO.Invoice.App;

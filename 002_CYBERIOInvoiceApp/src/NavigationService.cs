@@ -62,7 +62,7 @@ public class NavigationService : INavigationService
         [nameof(QAQuestionsViewModel)] = typeof(QAQuestionsPage),
         [nameof(QRCodeScanViewModel)] = typeof(QRCodeScanPage),
         [nameof(ReceivePrizeListViewModel)] = typeof(ReceivePrizeListPage),
-        [nameof(ReceivePrizeStep1ViewModel)] = typeof(ReceivePrizeStep),
+        [nameof(ReceivePrizeStep1ViewModel)] = typeof(ReceivePrizeStep1Page),
         [nameof(RegisterViewModel)] = typeof(RegisterPage),
         [nameof(RenameCarrierViewModel)] = typeof(RenameCarrierPage),
         [nameof(ResidentDescViewModel)] = typeof(ResidentDescPage),

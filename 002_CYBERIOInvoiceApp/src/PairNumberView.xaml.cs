@@ -9,7 +9,7 @@ namespace CYBERIO.Invoice.App;
 public partial class PairNumberView : ContentView
 {
     public static readonly BindableProperty TextProperty =
-    BindableProperty.Create(nameof(Text), typeof(string), typeof(PairNumberView), null, propertyChanged: null);
+    BindableProperty.Create("Text", typeof(string), typeof(PairNumberView), null, propertyChanged: null);
 
     public static readonly BindableProperty EntryEndCommandProperty =
     BindableProperty.Create(nameof(EntryEndCommand), typeof(ICommand), typeof(PairNumberView), null, propertyChanged: null);

@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
-using CYBERIO.Invoice.Resource.Assets;
 using CYBERIO.Invoice.ViewModel;
-using CYBERIO.Resource.Assets;
-using CYBERIO.Resource.Messenger;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;

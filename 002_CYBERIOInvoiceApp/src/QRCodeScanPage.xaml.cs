@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging;
-using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.ViewModel;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Controls;

@@ -1,7 +1,6 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
-using CYBERIO.Invoice.DomainModel;
 using CYBERIO.Invoice.ViewModel;
 
 

@@ -9,12 +9,7 @@ public class TPListView : ListView
 
     public ICommand TapCommand { get => (ICommand)GetValue(TapCommandProperty); set => SetValue(TapCommandProperty, value); }
 
-    public TPListView() : this(ListViewCachingStrategy.RecycleElement)
-    {
-    }
-
-    /// <summary>The XAML's CachingStrategy attribute comes in through this constructor.</summary>
-    public TPListView(ListViewCachingStrategy cachingStrategy) : base(cachingStrategy)
+    public TPListView()
     {
         ItemTapped += (sender, e) =>
         {

@@ -1,5 +1,4 @@
 using CYBERIO.Invoice.ViewModel;
-using CYBERIO.Invoice.ViewModel.View;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using System;
