@@ -1,0 +1,142 @@
+// Stand-in for the Android phone running the app: it does the host's part (main thread, platform services, the window,
+// touches, the back key) and shows the screen as text. Tests drive it through Start, Send and Screen.
+using System.Reflection;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Hosting;
+
+namespace CYBERIO.Invoice.Device
+{
+	public class DeviceHost
+	{
+		/// <summary>One main thread for the process (MAUI's dispatcher hook is process-wide).</summary>
+		public static LoopDispatcher Loop { get; } = new LoopDispatcher();
+		public DeviceSettings Settings { get; }
+		public List<Dialog> Dialogs { get; } = new List<Dialog>();
+		/// <summary>What the phone printed besides the screen (launcher, toasts, errors).</summary>
+		public List<string> Log { get; } = new List<string>();
+		public Action<string> Output { get; set; }
+		public MauiApp MauiApp { get; private set; }
+		public Window Window { get; private set; }
+		public Screen Current { get; private set; }
+		/// <summary>The screen as text after the last line.</summary>
+		public string Screen => Current?.Text;
+		/// <summary>Registers the phone's own services before the app starts (set by the device program, which knows the app).</summary>
+		public Action<DeviceHost> RegisterServices { get; set; }
+		public bool Quit { get; private set; }
+
+		public DeviceHost(DeviceSettings settings = null, Action<string> output = null)
+		{
+			Settings = settings ?? new DeviceSettings();
+			Output = output;
+		}
+
+		public void Print(string line)
+		{
+			lock (Log) Log.Add(line);
+			Output?.Invoke(line);
+		}
+
+		/// <summary>Starts the app as the phone does: main thread, platform services, the app, its window; then waits for idle.</summary>
+		public string Start(Func<MauiApp> createMauiApp)
+		{
+			Loop.Error = e => Print("[device] " + e);
+			DispatcherProvider.SetCurrent(Loop);
+			Loop.Invoke(() =>
+			{
+				DeviceEssentials.Install(Settings, Loop, Print);
+				RegisterServices?.Invoke(this);
+				MauiApp = createMauiApp();
+				var application = MauiApp.Services.GetRequiredService<IApplication>();
+				var context = new MauiContext(MauiApp.Services);
+				Window = (Window)application.CreateWindow(new ActivationState(context));
+				((IWindow)Window).Created();
+				((IWindow)Window).Activated();
+				((IWindow)Window).Resumed();
+			});
+			return Refresh();
+		}
+
+		/// <summary>Runs one line of the device's language, waits for the app to be idle, returns the screen.</summary>
+		public string Send(string line)
+		{
+			Print("> " + line);
+			try { Loop.Invoke(() => Execute(line.Trim())); }
+			catch (Exception e) { Print("[device] " + (e is TargetInvocationException { InnerException: not null } t ? t.InnerException : e).Message); }
+			return Refresh();
+		}
+
+		public string Refresh()
+		{
+			WaitIdle();
+			Current = Loop.Invoke(() => Device.Screen.Draw(Window?.Page, Dialogs));
+			return Screen;
+		}
+
+		/// <summary>Idle: nothing queued or due on the main thread, a short quiet time, and no async work of the app left open
+		/// (unless a dialog waits for the user or nothing has happened for a while).</summary>
+		public void WaitIdle()
+		{
+			var start = DateTime.UtcNow;
+			while ((DateTime.UtcNow - start).TotalMilliseconds < Settings.IdleTimeoutMs)
+			{
+				Thread.Sleep(20);
+				if (!Loop.IsEmpty) continue;
+				var quiet = (DateTime.UtcNow - Loop.LastWork).TotalMilliseconds;
+				if (quiet < 150) continue;
+				if (Loop.Operations <= 0 || Dialogs.Count > 0 || quiet > 3000) return;
+			}
+		}
+
+		ScreenItem Item(string number)
+		{
+			var n = int.Parse(number);
+			if (Current == null || n < 1 || n > Current.Items.Count) throw new ArgumentException("no item " + number + " on the screen");
+			return Current.Items[n - 1];
+		}
+
+		void Execute(string line)
+		{
+			var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0) return;
+			switch (parts[0])
+			{
+				case "tap": Touch.Tap(Item(parts[1]).Element); break;
+				case "type":
+					if (parts[1] == "0") Dialogs.Last().Input = parts.Length > 2 ? parts[2] : "";
+					else Touch.Type(Item(parts[1]).Element, parts.Length > 2 ? parts[2] : "");
+					break;
+				case "pick": Touch.Pick(Item(parts[1]).Element, parts[2]); break;
+				case "toggle": Touch.Toggle(Item(parts[1]).Element); break;
+				case "item":
+					var list = Item(parts[1]);
+					var row = int.Parse(parts[2]) - 1;
+					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
+					Touch.Row(list, row);
+					break;
+				case "tab":
+					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
+					tabs.CurrentPage = tabs.Children[int.Parse(parts[1]) - 1];
+					break;
+				case "scan":
+					var scanner = Current.Items.FirstOrDefault(i => i.Kind == "scanner") ?? throw new ArgumentException("no scanner on the screen");
+					Touch.Scan(scanner.Element, line.Substring(5).Split(" || "));
+					break;
+				case "back":
+					if (Current.Flyout is { IsPresented: true } shown) shown.IsPresented = false;
+					else if (!((IWindow)Window).BackButtonClicked()) Print("[device] back leaves the app");
+					break;
+				case "menu":
+					(Current.Flyout ?? throw new ArgumentException("no menu")).IsPresented = true;
+					break;
+				case "answer":
+					var dialog = Dialogs.LastOrDefault() ?? throw new ArgumentException("no dialog");
+					dialog.Answer.TrySetResult(int.Parse(parts[1]));
+					break;
+				case "quit": Quit = true; break;
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, tab I, scan TEXT, back, menu, answer I, quit)");
+			}
+		}
+	}
+}
