@@ -1,4 +1,3 @@
-using CYBERIO.Invoice.DomainModel;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -217,7 +216,7 @@ namespace CYBERIO.Invoice.LocalAccess
             var ivNums = dbItems.Select(c => c.InvNum + c.InvPeriod).ToArray();
             // One query fetches details for all items in the period, instead of one query per
             // item. Pairing with items happens in memory below.
-            var dbDetails = Table<DBInvoiceDetail>().Where(c => ivNums.Contains(c.InvNumPeriod)).ToList();
+            var dbDetails = Table<DBInvoiceDetail>().Where(c => Enumerable.Contains(ivNums, c.InvNumPeriod)).ToList();
 
             foreach (var item in dbItems)
             {
@@ -362,7 +361,7 @@ namespace CYBERIO.Invoice.LocalAccess
                 // The empty case is skipped, so no replace call is made when no item has details.
                 if (lstTempInvItem.Count > 0)
                 {
-                    InsertOrReplace(lstTempInvItem);
+                    lstTempInvItem.ForEach(c => InsertOrReplace(c));
                 }
 
                 Connection.Commit();
@@ -533,7 +532,7 @@ namespace CYBERIO.Invoice.LocalAccess
             var imageList = Table<DBTempInvoiceImage>().Where(i => i.InvNumPeriod.Equals(invNumPeriod));
             foreach (var dBTempInvoiceImage in imageList)
             {
-                Delete(dBTempInvoiceImage);
+                Delete<DBTempInvoiceImage>(dBTempInvoiceImage.Id);
             }
         }
     }
