@@ -5,6 +5,8 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
+using CYBERIO.Invoice.Interface;
+using CYBERIO.Invoice.ViewModel;
 
 namespace CYBERIO.Invoice.Device
 {
@@ -22,8 +24,6 @@ namespace CYBERIO.Invoice.Device
 		public Screen Current { get; private set; }
 		/// <summary>The screen as text after the last line.</summary>
 		public string Screen => Current?.Text;
-		/// <summary>Registers the phone's own services before the app starts (set by the device program, which knows the app).</summary>
-		public Action<DeviceHost> RegisterServices { get; set; }
 		public bool Quit { get; private set; }
 
 		public DeviceHost(DeviceSettings settings = null, Action<string> output = null)
@@ -38,6 +38,26 @@ namespace CYBERIO.Invoice.Device
 			Output?.Invoke(line);
 		}
 
+		/// <summary>Starts the app (002's MauiProgram) as the phone does.</summary>
+		public string Start() => Start(CYBERIO.Invoice.App.MauiProgram.CreateMauiApp);
+
+		/// <summary>What Droid/ registers on a phone before the app is made.</summary>
+		void RegisterServices()
+		{
+			var appVersion = new DeviceAppVersion(Settings);
+			DependencyService.RegisterSingleton<IAlertService>(new DeviceAlertService(this));
+			DependencyService.RegisterSingleton<IAppVersion>(appVersion);
+			DependencyService.RegisterSingleton<IAppService>(appVersion);
+			DependencyService.RegisterSingleton<IDeviceService>(new DeviceService(this));
+			DependencyService.RegisterSingleton<IPicturePicker>(new DevicePicturePicker(Settings));
+			DependencyService.RegisterSingleton<IPostNotificationPermissionService>(new DeviceNotificationPermission());
+			DependencyService.RegisterSingleton<IBackupService>(new DeviceBackupService(this));
+		}
+
+		/// <summary>The number of the first item on the screen whose text holds text (for scripts and tests).</summary>
+		public int Find(string text) =>
+			Current?.Items.FirstOrDefault(i => i.Text?.Contains(text) == true)?.Number ?? throw new ArgumentException("not on the screen: " + text);
+
 		/// <summary>Starts the app as the phone does: main thread, platform services, the app, its window; then waits for idle.</summary>
 		public string Start(Func<MauiApp> createMauiApp)
 		{
@@ -46,7 +66,7 @@ namespace CYBERIO.Invoice.Device
 			Loop.Invoke(() =>
 			{
 				DeviceEssentials.Install(Settings, Loop, Print);
-				RegisterServices?.Invoke(this);
+				RegisterServices();
 				MauiApp = createMauiApp();
 				var application = MauiApp.Services.GetRequiredService<IApplication>();
 				var context = new MauiContext(MauiApp.Services);
