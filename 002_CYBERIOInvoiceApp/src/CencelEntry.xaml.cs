@@ -259,7 +259,7 @@ public partial class CencelEntry : CancelEntryBase
         this.entry.SetBinding(ActionEntry.ActionTypeProperty, new Binding { Source = this, Path = "EntryAction", Mode = BindingMode.OneWay });
         // Text on the entry is also bound to the binding context in XAML. This binding is set
         // afterwards on the same property and replaces it.
-        this.entry.SetBinding(Entry.TextProperty, new Binding { Source = this, Path = "EntryText", Mode = BindingMode.OneWay });
+        this.entry.SetBinding(Entry.TextProperty, new Binding { Source = this, Path = "EntryText", Mode = BindingMode.TwoWay });
         this.entry.SetBinding(Entry.PlaceholderProperty, new Binding { Source = this, Path = "EntryPlaceholder", Mode = BindingMode.OneWay });
         this.entry.SetBinding(ActionEntry.SearchCommandProperty, new Binding { Source = this, Path = "SearchCommand", Mode = BindingMode.OneWay });
         this.entry.SetBinding(Entry.KeyboardProperty, new Binding { Source = this, Path = "Keyboard", Mode = BindingMode.OneWay });

@@ -65,6 +65,10 @@ namespace CYBERIO.Invoice.Device
 			Loop.Invoke(() =>
 			{
 				DeviceEssentials.Install(Settings, Loop, Print);
+				// The Compatibility layouts (RelativeLayout in GuidePageContentView) ask for UseMauiCompatibility(), which the
+				// phone build gets from Microsoft.Maui.Controls.Compatibility (not served here); its internal switch is set instead.
+				typeof(Page).Assembly.GetType("Microsoft.Maui.Controls.Hosting.CompatibilityCheck")
+					.GetMethod("UseCompatibility", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).Invoke(null, null);
 				RegisterServices();
 				MauiApp = createMauiApp();
 				var application = MauiApp.Services.GetRequiredService<IApplication>();
@@ -89,7 +93,8 @@ namespace CYBERIO.Invoice.Device
 		public string Refresh()
 		{
 			WaitIdle();
-			Current = Loop.Invoke(() => Device.Screen.Draw(Window?.Page, Dialogs));
+			try { Current = Loop.Invoke(() => Device.Screen.Draw(Window?.Page, Dialogs)); }
+			catch (Exception e) { Print("[device] the screen failed: " + e); }
 			return Screen;
 		}
 

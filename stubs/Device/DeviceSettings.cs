@@ -5,8 +5,8 @@ namespace CYBERIO.Invoice.Device
 	{
 		/// <summary>Folder of the phone's storage (Preferences file). CYBERIO_DEVICE_DIR.</summary>
 		public string DataFolder { get; set; } = Env("CYBERIO_DEVICE_DIR", Path.Combine(Environment.CurrentDirectory, ".device"));
-		/// <summary>The installed app's version. CYBERIO_DEVICE_APP_VERSION.</summary>
-		public string AppVersion { get; set; } = Env("CYBERIO_DEVICE_APP_VERSION", "1.0.0");
+		/// <summary>The installed app's version (the newest that the server stand-in's data.json names, as a fresh install has). CYBERIO_DEVICE_APP_VERSION.</summary>
+		public string AppVersion { get; set; } = Env("CYBERIO_DEVICE_APP_VERSION", "1.0.1");
 		/// <summary>A picture file the picker hands over (else a small generated PNG). CYBERIO_DEVICE_PICTURE.</summary>
 		public string PictureFile { get; set; } = Env("CYBERIO_DEVICE_PICTURE", null);
 		/// <summary>"latitude,longitude" the GPS reports. CYBERIO_DEVICE_LOCATION.</summary>
