@@ -51,6 +51,7 @@ namespace CYBERIO.Invoice.Device
 			DependencyService.RegisterSingleton<IDeviceService>(new DeviceService(this));
 			DependencyService.RegisterSingleton<IPicturePicker>(new DevicePicturePicker(Settings));
 			DependencyService.RegisterSingleton<IPostNotificationPermissionService>(new DeviceNotificationPermission());
+			DependencyService.RegisterSingleton<IBackupService>(new BackupService());
 		}
 
 		/// <summary>The number of the first item on the screen whose text holds text (for scripts and tests).</summary>

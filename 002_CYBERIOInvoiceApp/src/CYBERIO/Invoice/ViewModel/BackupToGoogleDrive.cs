@@ -89,13 +89,13 @@ namespace CYBERIO.Invoice.ViewModel
                     if (CheckResult(response,true))
                     {
                         CurrentUser.BackupTime = response.Result;
-                        Microsoft.Maui.Controls.MessagingCenter.Send<BackupToGoogleDrive,string>(this, "GoogleDriveBackup", "備份成功");
+                        CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send("備份成功", "GoogleDriveBackup");
                     }
                 }
             }
             catch (Exception e)
             {
-                Microsoft.Maui.Controls.MessagingCenter.Send<BackupToGoogleDrive,string>(this, "GoogleDriveBackup", "備份失敗："+e.Message);
+                CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send("備份失敗："+e.Message, "GoogleDriveBackup");
                 ServiceContext.UserService.AddLog(ChangeToLog(e));
                 // Listeners get the message with the detail. The caller gets an empty
                 // BusinessException and only learns that the backup failed.
@@ -111,7 +111,7 @@ namespace CYBERIO.Invoice.ViewModel
                 var backupFiles = from f in listRequest.Execute().Files where f.Name == BackupFileName select f;
                 if (backupFiles == null || !backupFiles.Any())
                 {
-                    Microsoft.Maui.Controls.MessagingCenter.Send<BackupToGoogleDrive,string>(this, "GoogleDriveBackup", "沒有備份檔案可使用");
+                    CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send("沒有備份檔案可使用", "GoogleDriveBackup");
                     // This throw is caught by the catch below, so listeners also receive the
                     // restore-failed message.
                     throw new BusinessException("沒有備份檔案可使用");
@@ -136,7 +136,7 @@ namespace CYBERIO.Invoice.ViewModel
             }
             catch (Exception e)
             {
-                Microsoft.Maui.Controls.MessagingCenter.Send<BackupToGoogleDrive,string>(this, "GoogleDriveBackup", "還原失敗 ;" + e.Message);
+                CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Send("還原失敗 ;" + e.Message, "GoogleDriveBackup");
                 ServiceContext.UserService.AddLog(ChangeToLog(e));
                 throw new BusinessException("還原失敗");
 
