@@ -14,11 +14,8 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void FirstRunShowsTheGuideAndThenTheLoginPage()
         {
-            var phone = Directory.CreateTempSubdirectory("phone").FullName;
-            using var server = InvoiceServer.Program.Start(0, Path.Combine(AppContext.BaseDirectory, "data.json"));
-            Environment.SetEnvironmentVariable("CYBERIO_API_URL", server.Url);
-            Environment.SetEnvironmentVariable("CYBERIO_DB_PATH", Path.Combine(phone, "invoice.db3"));
-            var device = new DeviceHost(new DeviceSettings { DataFolder = phone });
+            using var session = new AppSession();
+            var device = session.Device;
 
             Assert.Contains("[GuideCarouselPage]", device.Start());
             device.Send("item 1 4");
