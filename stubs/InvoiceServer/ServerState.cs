@@ -298,7 +298,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 
 		private static DateTime PeriodEnd(string period) => new DateTime(int.Parse(period.Substring(0, 3)) + 1911, int.Parse(period.Substring(3, 2)), 1);
 
-		/// <summary>The given periods plus the last three drawn ones (drawn on the 25th of the month after).</summary>
+		/// <summary>The given periods plus the last three drawn ones (drawn on the 25th of the month after), oldest first: the app starts on the last.</summary>
 		public List<PrizeInfo> Prizes()
 		{
 			var given = Data.Prizes.ToDictionary(p => p.InvoiceYM);
@@ -309,7 +309,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 				string Number() => random.Next(0, 100000000).ToString("00000000");
 				given[period] = new PrizeNumbers { InvoiceYM = period, Super = Number(), Special = Number(), Top = new List<string> { Number(), Number(), Number() } };
 			}
-			return given.Values.OrderByDescending(p => p.InvoiceYM).Select(ToPrizeInfo).ToList();
+			return given.Values.OrderBy(p => p.InvoiceYM).Select(ToPrizeInfo).ToList();
 		}
 
 		private static PrizeInfo ToPrizeInfo(PrizeNumbers n)
@@ -361,7 +361,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			var info = prizes.FirstOrDefault(p => p.InvoiceYM == period);
 			if (info == null || string.IsNullOrEmpty(invNum))
 			{
-				return (prizes.Count > 0 && string.CompareOrdinal(period, prizes.Last().InvoiceYM) < 0 ? InvoiceStatus.OutOfRange : InvoiceStatus.NotYet, null);
+				return (prizes.Count > 0 && string.CompareOrdinal(period, prizes.First().InvoiceYM) < 0 ? InvoiceStatus.OutOfRange : InvoiceStatus.NotYet, null);
 			}
 			var won = info.PrizeData.Where(p => invNum.Length >= p.PrizeDigit && p.PrizeNum.Contains(invNum.Substring(invNum.Length - p.PrizeDigit)))
 				.OrderByDescending(p => p.PrizeAmount).FirstOrDefault();
