@@ -336,6 +336,9 @@ namespace CYBERIO.Invoice.InvoiceServer
 					Prize(PrizeTypes.Fourth, "四獎", 4000, "4千", 5, n.Top),
 					Prize(PrizeTypes.Fifth, "五獎", 1000, "1千", 4, n.Top),
 					Prize(PrizeTypes.Sixth, "六獎", 200, "2百", 3, n.Top),
+					// No prize of their own: the app's 3-digit check tells whose last three digits these are.
+					Prize(PrizeTypes.DrawPosition, "特別獎", 0, "", 8, new[] { n.Super }),
+					Prize(PrizeTypes.DrawPosition, "特獎", 0, "", 8, new[] { n.Special }),
 				},
 			};
 		}
