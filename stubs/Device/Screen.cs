@@ -167,7 +167,9 @@ namespace CYBERIO.Invoice.Device
 		static string Display(Picker picker, object item)
 		{
 			var probe = new Label { BindingContext = item };
-			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+			// A binding applies to one target only: a copy of the picker's.
+			var display = (Binding)picker.ItemDisplayBinding;
+			probe.SetBinding(Label.TextProperty, new Binding(display.Path, converter: display.Converter, stringFormat: display.StringFormat));
 			return probe.Text;
 		}
 
