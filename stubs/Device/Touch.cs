@@ -26,6 +26,12 @@ namespace CYBERIO.Invoice.Device
 					case Switch or CheckBox:
 						Toggle(target);
 						return;
+					case InputView input:
+						// A touch gives the entry the focus (what the app's Focused handlers wait for); with no platform
+						// handler here the app's Unfocus() leaves it set, so it is dropped first.
+						((IView)input).IsFocused = false;
+						((IView)input).IsFocused = true;
+						return;
 				}
 				if (Screen.HasTap(target))
 				{
