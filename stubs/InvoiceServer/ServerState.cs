@@ -405,6 +405,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 				.Where(i => string.IsNullOrEmpty(req.InvPeriod) || i.InvPeriod == req.InvPeriod)
 				.Where(i => !req.OnlyWinningInv || i.InvStatus == InvoiceStatus.Win)
 				.OrderByDescending(i => i.InvDate).ToList();
+			// A carrier's invoices come with the carrier's status, Normal unless the data file says otherwise (Fraudulent).
+			list.Where(i => i.CarrierStatus == CarrierStatus.Carrier).ToList().ForEach(i => i.CarrierStatus = CarrierStatus.Normal);
 			return Ok(list);
 		}
 
@@ -468,7 +470,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			user.Claims.Add(new GetAwardLogResp
 			{
 				TxnNo = $"T{now:yyyyMMddHHmmss}{user.Claims.Count + 1:000}", SendDate = now, InvNum = req.InvNum, InvDate = req.InvDate, SellerName = req.SellerName,
-				Status = "9", TxnInfo = "獎金入帳中", InvAmount = req.Amount, InvPeriod = req.InvPeriod, SellerBan = req.SellerBan, Id = user.User.Id,
+				Status = "0", TxnInfo = "獎金入帳中", InvAmount = req.Amount, InvPeriod = req.InvPeriod, SellerBan = req.SellerBan, Id = user.User.Id,
 				BankId = user.User.BankId, BankAccount = user.User.BankAccount, PrizeType = prize.PrizeType.PrizeTypeConvert(), PrizeTypeC = prize.PrizeTypeC,
 				PrizeAmount = prize.PrizeAmount, PrizeAmountC = prize.PrizeAmountC, TxnAmount = prize.PrizeAmount,
 			});
