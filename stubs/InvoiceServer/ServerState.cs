@@ -480,12 +480,13 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public Response UploadInvoiceImage(UserRecord user, UploadInvoiceImageReq req)
 		{
 			if (string.IsNullOrEmpty(req.ImageName) || string.IsNullOrEmpty(req.Image)) return Fail(ReturnCodes.CODE_FAILURE, "缺少圖檔");
-			user.Images[req.ImageName + req.InvPeriod] = req.Image;
+			user.Images[req.ImageName] = req.Image;
 			return Ok();
 		}
 
 		public Response GetInvoiceImage(UserRecord user, GetInvoiceImageReq req) =>
-			user.Images.TryGetValue(req.InvNum + req.InvPeriod, out var image) ? Ok<object>(null, image) : Fail(ReturnCodes.CODE_INVSEARCHERROR, "查無此發票圖檔");
+			// The app names an invoice's image mobile + number + period + ".png".
+			user.Images.TryGetValue(user.User.Mobile + req.InvNum + req.InvPeriod + ".png", out var image) ? Ok<object>(null, image) : Fail(ReturnCodes.CODE_INVSEARCHERROR, "查無此發票圖檔");
 
 		// ---- donations ----
 
