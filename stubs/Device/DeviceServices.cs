@@ -85,8 +85,8 @@ namespace CYBERIO.Invoice.Device
 		public void UpdateWidget(string mobileBarcode) { }
 		public void SetiOSGroupData(string value) { }
 		public void SetTextToClipboard(string text) => Microsoft.Maui.ApplicationModel.DataTransfer.Clipboard.SetTextAsync(text);
-		public string Scan(byte[] image) => null;
-		public List<string> MultiScan(byte[] image, CropRect rectangle) => new List<string>();
+		public string Scan(byte[] image) => Touch.ReadFrame(image)?.FirstOrDefault();
+		public List<string> MultiScan(byte[] image, CropRect rectangle) => Touch.ReadFrame(image) ?? new List<string>();
 		public void SetMemberShipCardWidget(List<MemberCard> memberCards) { }
 	}
 

@@ -124,6 +124,17 @@ namespace CYBERIO.Invoice.Device
 		static IEnumerable<Element> Descendants(Element element) =>
 			new[] { element }.Concat(Screen.Children(element).SelectMany(Descendants));
 
+		const string FrameMark = "[camera frame]\n";
+
+		public static byte[] Frame(string[] texts) => System.Text.Encoding.UTF8.GetBytes(FrameMark + string.Join("\n", texts));
+
+		/// <summary>The texts in a frame of this camera; null for any other picture.</summary>
+		public static List<string> ReadFrame(byte[] image)
+		{
+			var text = image == null ? "" : System.Text.Encoding.UTF8.GetString(image);
+			return text.StartsWith(FrameMark) ? text.Substring(FrameMark.Length).Split('\n').ToList() : null;
+		}
+
 		/// <summary>The camera reads the texts: the scanner view gets them as one scan result, as its renderer hands them on.</summary>
 		public static void Scan(Element scanner, string[] texts)
 		{
@@ -134,6 +145,8 @@ namespace CYBERIO.Invoice.Device
 			var items = resultType.GetProperty("Items");
 			items.SetValue(result, items.PropertyType.IsArray ? texts : texts.ToList());
 			resultType.GetProperty("TaskCompletionSource")?.SetValue(result, new TaskCompletionSource<bool>());
+			// The camera's frame (kept by the app as the invoice's picture and scanned again) holds the texts it read.
+			foreach (var frame in new[] { "ImageData", "FastArray" }) resultType.GetProperty(frame)?.SetValue(result, Frame(texts));
 			if (resultType.GetProperty("BarcodeFormat") is PropertyInfo format && format.PropertyType.IsEnum)
 				format.SetValue(result, Enum.Parse(format.PropertyType, "QR_CODE"));
 			if (raise != null) raise.Invoke(scanner, new[] { result });
