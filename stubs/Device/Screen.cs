@@ -139,6 +139,10 @@ namespace CYBERIO.Invoice.Device
 				case ListView list:
 					WalkRows(list, list.ItemsSource, list.ItemTemplate, depth);
 					return;
+				case TableView table:
+					foreach (var section in table.Root)
+						foreach (var cell in section.OfType<ViewCell>()) Walk(cell.View, depth);
+					return;
 				case Image image when HasTap(image):
 					Add(image, "image tap", (image.Source as FileImageSource)?.File, depth);
 					return;
