@@ -25,7 +25,7 @@ public class BasePage : ContentPage
     public bool ShowRemind { get => (bool)GetValue(ShowRemindProperty); set => SetValue(ShowRemindProperty, value); }
     public bool DisabledParnetScroll { get => (bool)GetValue(DisabledParnetScrollProperty); set => SetValue(DisabledParnetScrollProperty, value); }
 
-    bool wrapping;
+    Grid wrapper;
 
     public BasePage()
     {
@@ -57,19 +57,17 @@ public class BasePage : ContentPage
     protected override void OnPropertyChanged(string propertyName = null)
     {
         base.OnPropertyChanged(propertyName);
-        if (propertyName == nameof(Content) && !wrapping && Content != null)
+        if (propertyName == nameof(Content) && Content != null && Content != wrapper)
         {
             // The page's own content goes under the busy overlay (and into a ScrollView unless DisabledParnetScroll).
-            wrapping = true;
             var inner = Content;
-            var grid = new Grid();
+            var grid = wrapper = new Grid();
             grid.Add(DisabledParnetScroll || inner is ScrollView ? inner : new ScrollView { Content = inner });
             var indicator = new ActivityIndicator { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
             indicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsLoading");
             indicator.SetBinding(IsVisibleProperty, "IsLoading");
             grid.Add(indicator);
             Content = grid;
-            wrapping = false;
         }
     }
 

@@ -14,9 +14,13 @@ public class TPMiniPicker : Picker
 
     public TPMiniPicker()
     {
+        // The first index comes from the binding, not a pick.
+        int lastIndex = -1;
         SelectedIndexChanged += (sender, e) =>
         {
-            if (TapCommand != null && TapCommand.CanExecute(null))
+            var picked = lastIndex != -1;
+            lastIndex = SelectedIndex;
+            if (picked && TapCommand != null && TapCommand.CanExecute(null))
                 TapCommand.Execute(null);
         };
     }

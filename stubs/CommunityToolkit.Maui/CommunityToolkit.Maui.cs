@@ -2,7 +2,7 @@
 // UseMauiCommunityToolkit(), AvatarView (toolkit XAML namespace) and the touch-status event arguments HomePage names.
 using Microsoft.Maui.Controls.Shapes;
 
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Views")]
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Views", AssemblyName = "CommunityToolkit.Maui")]
 
 namespace CommunityToolkit.Maui
 {
