@@ -57,7 +57,7 @@ public class BasePage : ContentPage
     protected override void OnPropertyChanged(string propertyName = null)
     {
         base.OnPropertyChanged(propertyName);
-        if (propertyName == nameof(Content) && Content != null && Content != wrapper)
+        if (propertyName == nameof(Content) && Content != wrapper && Content != null)
         {
             // The page's own content goes under the busy overlay (and into a ScrollView unless DisabledParnetScroll).
             var inner = Content;
