@@ -67,6 +67,8 @@ namespace CYBERIO.Invoice.Device
 				screen._out.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((p, i) => (i + 1) + " " + p.Title + (p == tabs.CurrentPage ? "*" : ""))));
 			if (page is ContentPage content && content.Content != null) screen.Walk(content.Content);
 			else if (page != null) foreach (var child in ((IVisualTreeElement)page).GetVisualChildren().OfType<Element>()) screen.Walk(child);
+			// The page's toolbar (its own items, else its tab host's).
+			foreach (var tool in page?.ToolbarItems.Count > 0 ? page.ToolbarItems : tabs?.ToolbarItems ?? new List<ToolbarItem>()) screen.Add(tool, "toolbar", tool.Text, 0);
 			foreach (var dialog in dialogs)
 			{
 				screen._out.AppendLine("---- dialog: " + dialog.Title);
@@ -167,7 +169,8 @@ namespace CYBERIO.Invoice.Device
 		static string Display(Picker picker, object item)
 		{
 			var probe = new Label { BindingContext = item };
-			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+			// A binding serves one target: each probe gets its own copy.
+			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding is Binding b ? new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat) : picker.ItemDisplayBinding);
 			return probe.Text;
 		}
 
@@ -215,6 +218,9 @@ namespace CYBERIO.Invoice.Device
 				item.RowViews.Add(view);
 				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view));
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
+				// A row's long-press menu (ViewCell.ContextActions), one numbered item an action.
+				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
+					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
 		}
 

@@ -26,6 +26,9 @@ namespace CYBERIO.Invoice.Device
 					case Switch or CheckBox:
 						Toggle(target);
 						return;
+					case Microsoft.Maui.Controls.MenuItem menuItem:
+						((IMenuItemController)menuItem).Activate();
+						return;
 				}
 				if (Screen.HasTap(target))
 				{
