@@ -52,6 +52,15 @@ namespace CYBERIO.Invoice.Device
 			DependencyService.RegisterSingleton<IPicturePicker>(new DevicePicturePicker(Settings));
 			DependencyService.RegisterSingleton<IPostNotificationPermissionService>(new DeviceNotificationPermission());
 			DependencyService.RegisterSingleton<IBackupService>(new BackupService());
+			// A hidden picker that the app opens itself (its renderer's Click): its choices as a dialog.
+			Device.Screen.OpenPicker = async picker =>
+			{
+				var dialog = new Dialog { Title = picker.Title, Buttons = picker.Items.ToArray() };
+				Dialogs.Add(dialog);
+				var answer = await dialog.Answer.Task;
+				Dialogs.Remove(dialog);
+				if (answer > 0) picker.SelectedIndex = answer - 1;
+			};
 		}
 
 		/// <summary>The number of the first item on the screen whose text holds text (for scripts and tests).</summary>

@@ -94,8 +94,13 @@ namespace CYBERIO.Invoice.Device
 
 		public static bool HasTap(Element element) => element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
+		/// <summary>Opens a picker the way its platform renderer's Click does (set by the device).</summary>
+		public static Action<Picker> OpenPicker;
+
 		void Walk(Element element, int depth = 0)
 		{
+			if (element is Picker opened && opened.GetType().GetField("Click") is FieldInfo click && click.GetValue(opened) == null)
+				click.SetValue(opened, (Action)(() => OpenPicker?.Invoke(opened)));
 			if (element is VisualElement visual && !visual.IsVisible) return;
 			switch (element)
 			{
