@@ -398,7 +398,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public Response ChkCarrierInv(UserRecord user, CarrierInvoiceReq req)
 		{
 			if (!TryDate(req.StartDate, out var start) || !TryDate(req.EndDate, out var end) || start > end) return Fail(ReturnCodes.CODE_FAILURE, "查詢日期錯誤");
-			var list = InvoicesOf(user).Where(i => i.InvDate.Date >= start && i.InvDate.Date <= end).Select(i => View(i, false))
+			// Sent without their items: the app asks ChkCarrierInvDetail for those of a cloud invoice marked UnKnowHave.
+			var list = InvoicesOf(user).Where(i => i.InvDate.Date >= start && i.InvDate.Date <= end).Select(i => View(i, false)).Select(i => { i.CarrierStatus = CarrierStatus.UnKnowHave; return i; })
 				.Where(i => string.IsNullOrEmpty(req.InvPeriod) || i.InvPeriod == req.InvPeriod)
 				.Where(i => !req.OnlyWinningInv || i.InvStatus == InvoiceStatus.Win)
 				.OrderByDescending(i => i.InvDate).ToList();
