@@ -32,6 +32,9 @@ namespace CYBERIO.Invoice.Device
 						((IView)input).IsFocused = false;
 						((IView)input).IsFocused = true;
 						return;
+					case Microsoft.Maui.Controls.MenuItem menuItem:
+						((IMenuItemController)menuItem).Activate();
+						return;
 				}
 				if (Screen.HasTap(target))
 				{
