@@ -406,8 +406,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 				.Where(i => string.IsNullOrEmpty(req.InvPeriod) || i.InvPeriod == req.InvPeriod)
 				.Where(i => !req.OnlyWinningInv || i.InvStatus == InvoiceStatus.Win)
 				.OrderByDescending(i => i.InvDate).ToList();
-			// A carrier's invoices come with the carrier's status, Normal unless the data file says otherwise (Fraudulent).
-			list.Where(i => i.CarrierStatus == CarrierStatus.Carrier).ToList().ForEach(i => i.CarrierStatus = CarrierStatus.Normal);
+			// Winning ones asked for a claim (the award list) come with the carrier's status, Normal: the app's claim path for them.
+			if (req.OnlyWinningInv) list.ForEach(i => i.CarrierStatus = CarrierStatus.Normal);
 			return Ok(list);
 		}
 
