@@ -136,9 +136,11 @@ namespace CYBERIO.Invoice.Device
 				case "toggle": Touch.Toggle(Item(parts[1]).Element); break;
 				case "item":
 					var list = Item(parts[1]);
-					var row = int.Parse(parts[2]) - 1;
+					var rowPart = parts[2].Split(' ');
+					var row = int.Parse(rowPart[0]) - 1;
 					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
-					Touch.Row(list, row);
+					if (rowPart.Length > 1) Touch.RowPart(list, row, int.Parse(rowPart[1]) - 1);
+					else Touch.Row(list, row);
 					break;
 				case "tab":
 					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
@@ -160,7 +162,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

@@ -2,6 +2,7 @@
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.Device
@@ -128,7 +129,7 @@ namespace CYBERIO.Invoice.Device
 					Add(date, "date", date.Date?.ToString("yyyy-MM-dd"), depth);
 					return;
 				case WebView web:
-					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html)", depth);
+					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html) " + HtmlText((web.Source as HtmlWebViewSource)?.Html), depth);
 					return;
 				case CarouselView carousel:
 					WalkCarousel(carousel, depth);
@@ -163,6 +164,10 @@ namespace CYBERIO.Invoice.Device
 			if (pressable) Add(element, "tap", string.Join(" ", Texts(element)), depth);
 			foreach (var child in Children(element)) Walk(child, pressable ? depth + 1 : depth);
 		}
+
+		/// <summary>An HTML page as a line of text: its head dropped, tags and runs of white space made one space.</summary>
+		static string HtmlText(string html) => html == null ? "" :
+			Regex.Replace(Regex.Replace(Regex.Replace(html, "<head.*?</head>", "", RegexOptions.Singleline), "<[^>]*>", " "), @"\s+", " ").Trim();
 
 		static string Display(Picker picker, object item)
 		{

@@ -115,6 +115,15 @@ namespace CYBERIO.Invoice.Device
 			}
 		}
 
+		/// <summary>The part-th thing to tap inside a row (a row's own links and buttons), in the row's order.</summary>
+		public static void RowPart(ScreenItem list, int row, int part)
+		{
+			var view = list.RowViews?[row] ?? throw new ArgumentException("row has no view");
+			var taps = Descendants(view).Where(e => Screen.HasTap(e) || e is Button or ImageButton).ToList();
+			if (part < 0 || part >= taps.Count) throw new ArgumentException("the row has " + taps.Count + " things to tap");
+			Tap(taps[part]);
+		}
+
 		static IEnumerable<Element> Descendants(Element element) =>
 			new[] { element }.Concat(Screen.Children(element).SelectMany(Descendants));
 
