@@ -68,6 +68,9 @@ namespace CYBERIO.Invoice.Device
 				screen._out.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((p, i) => (i + 1) + " " + p.Title + (p == tabs.CurrentPage ? "*" : ""))));
 			if (page is ContentPage content && content.Content != null) screen.Walk(content.Content);
 			else if (page != null) foreach (var child in ((IVisualTreeElement)page).GetVisualChildren().OfType<Element>()) screen.Walk(child);
+			// The navigation bar's buttons, after the page's own things (their numbers stay as they were).
+			if (page != null && NavigationPage.GetHasNavigationBar(page) && InNavigation(page))
+				foreach (var toolbarItem in page.ToolbarItems) screen.Add(toolbarItem, "toolbar", toolbarItem.Text, 0);
 			foreach (var dialog in dialogs)
 			{
 				screen._out.AppendLine("---- dialog: " + dialog.Title);
@@ -78,6 +81,8 @@ namespace CYBERIO.Invoice.Device
 			screen.Text = screen._out.ToString();
 			return screen;
 		}
+
+		static bool InNavigation(Element element) => element.Parent is NavigationPage || (element.Parent != null && InNavigation(element.Parent));
 
 		static string Title(Page page) => string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title;
 
@@ -109,7 +114,7 @@ namespace CYBERIO.Invoice.Device
 					Add(editor, "editor", editor.Text + (string.IsNullOrEmpty(editor.Text) ? "(" + editor.Placeholder + ")" : ""), depth);
 					return;
 				case Button button:
-					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File, depth);
+					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File ?? SemanticProperties.GetDescription(button), depth);
 					return;
 				case ImageButton imageButton:
 					Add(imageButton, "button", (imageButton.Source as FileImageSource)?.File, depth);
@@ -130,6 +135,13 @@ namespace CYBERIO.Invoice.Device
 					return;
 				case WebView web:
 					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html) " + HtmlText((web.Source as HtmlWebViewSource)?.Html), depth);
+					return;
+				case TableView table:
+					foreach (var section in table.Root)
+					{
+						if (!string.IsNullOrWhiteSpace(section.Title)) _out.Append(new string(' ', Math.Min(depth, 6) * 2)).AppendLine("-- " + section.Title);
+						foreach (var cell in section.OfType<ViewCell>()) Walk(cell.View, depth);
+					}
 					return;
 				case CarouselView carousel:
 					WalkCarousel(carousel, depth);
@@ -190,6 +202,7 @@ namespace CYBERIO.Invoice.Device
 			if (element is Label formatted && formatted.FormattedText != null) yield return string.Concat(formatted.FormattedText.Spans.Select(s => s.Text));
 			if (element is Button button && !string.IsNullOrWhiteSpace(button.Text)) yield return button.Text;
 			if (element is Entry entry && !string.IsNullOrWhiteSpace(entry.Text)) yield return entry.Text;
+			if (element is Switch toggle) yield return toggle.IsToggled ? "[on]" : "[off]";
 			foreach (var child in Children(element))
 				foreach (var text in Texts(child)) yield return text;
 		}

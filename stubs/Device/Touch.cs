@@ -13,6 +13,11 @@ namespace CYBERIO.Invoice.Device
 
 		public static void Tap(Element element)
 		{
+			if (element is Microsoft.Maui.Controls.MenuItem menuItem)
+			{
+				((IMenuItemController)menuItem).Activate();
+				return;
+			}
 			for (var target = element; target != null && target is not Page; target = target.Parent)
 			{
 				switch (target)
