@@ -13,11 +13,6 @@ namespace CYBERIO.Invoice.Device
 
 		public static void Tap(Element element)
 		{
-			if (element is Microsoft.Maui.Controls.MenuItem menuItem)
-			{
-				((IMenuItemController)menuItem).Activate();
-				return;
-			}
 			for (var target = element; target != null && target is not Page; target = target.Parent)
 			{
 				switch (target)
@@ -30,6 +25,9 @@ namespace CYBERIO.Invoice.Device
 						return;
 					case Switch or CheckBox:
 						Toggle(target);
+						return;
+					case Microsoft.Maui.Controls.MenuItem menuItem:
+						((IMenuItemController)menuItem).Activate();
 						return;
 				}
 				if (Screen.HasTap(target))
