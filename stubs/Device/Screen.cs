@@ -202,7 +202,6 @@ namespace CYBERIO.Invoice.Device
 			if (element is Label formatted && formatted.FormattedText != null) yield return string.Concat(formatted.FormattedText.Spans.Select(s => s.Text));
 			if (element is Button button && !string.IsNullOrWhiteSpace(button.Text)) yield return button.Text;
 			if (element is Entry entry && !string.IsNullOrWhiteSpace(entry.Text)) yield return entry.Text;
-			if (element is Switch toggle) yield return toggle.IsToggled ? "[on]" : "[off]";
 			foreach (var child in Children(element))
 				foreach (var text in Texts(child)) yield return text;
 		}
@@ -231,13 +230,17 @@ namespace CYBERIO.Invoice.Device
 			{
 				var view = Realize(list, template, rows[i]);
 				item.RowViews.Add(view);
-				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view));
+				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view)) + string.Concat(Switches(view).Select(t => t.IsToggled ? " [on]" : " [off]"));
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
 				// A row's long-press menu (ViewCell.ContextActions), one numbered item an action.
 				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
 					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
 		}
+
+		/// <summary>The switches inside a row (shown after its texts).</summary>
+		static IEnumerable<Switch> Switches(Element element) =>
+			(element is Switch toggle ? new[] { toggle } : Enumerable.Empty<Switch>()).Concat(Children(element).SelectMany(Switches));
 
 		void WalkCarousel(CarouselView carousel, int depth)
 		{
