@@ -176,7 +176,7 @@ namespace CYBERIO.Invoice.ViewModel
                 var message = string.IsNullOrWhiteSpace(r.Message) ? Wordings.GoUpdate : r.Message;
                 if (await ShowConfirm(Wordings.AlertTitle, message, Wordings.GoUpdate, Wordings.AlertCancel) && !string.IsNullOrWhiteSpace(r.Info))
                 {
-                    await Launcher.OpenAsync(r.Info);
+                    await Launcher.OpenAsync(ServiceContext.CommonService.ConvertToVersionCheckInfo(r.Info).StoreUrl);
                 }
                 return false;
             }

@@ -200,7 +200,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 			var info = Data.AppVersion;
 			if (int.TryParse(appVersion?.Split('.').LastOrDefault(), out int current) && int.TryParse(info.VersionNumber?.Split('.').LastOrDefault(), out int latest) && current < latest)
 			{
-				return new Response<VersionCheckInfo>(info, ReturnCodes.CODE_APPVERMISS, info.Message) { Info = info.StoreUrl };
+				// The update answer carries the version (with the store link) as JSON in Info, as CommonService.CheckAppVersion reads it.
+				return new Response { ReturnCode = ReturnCodes.CODE_APPVERMISS, Message = info.Message, Info = JsonConvert.SerializeObject(info) };
 			}
 			return Ok(info);
 		}
