@@ -49,8 +49,11 @@ namespace CYBERIO.Invoice
         /// </summary>
         Reversed = 7,
         Normal = 8,
-        NormalHit = 9,
-        NormalNoHit = 10,
+        /// <summary>
+        /// 中獎/未中獎 (快速領獎對獎結果)
+        /// </summary>
+        NormalHit = GotPrize,
+        NormalNoHit = LostPrize,
         NormalHitNoBuyerBan = 11,
         NormalNoHitButNationalAmount = 12,
         IssueHit = 13,

@@ -5,7 +5,8 @@ namespace CYBERIO.Invoice.Tests
 {
     /// <summary>
     /// The prize jobs on the stand-in device: prize numbers, the 3-digit check, award list and claim, user award info.
-    /// The shipped data file with its prize numbers moved to the last drawn period and AB12345678 (六獎 there) dated in it.
+    /// The shipped data file with its prize numbers moved to the last drawn period and AB12345678 (六獎 there) and
+    /// EF11112222 (no prize) dated in it.
     /// </summary>
     public class PrizeJobsTests
     {
@@ -15,7 +16,7 @@ namespace CYBERIO.Invoice.Tests
         {
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
             data["Prizes"][0]["InvoiceYM"] = ServerState.PeriodOf(Drawn);
-            data["Invoices"].First(i => (string)i["InvNum"] == "AB12345678")["InvDate"] = Drawn;
+            foreach (var invoice in data["Invoices"].Where(i => (string)i["InvNum"] is "AB12345678" or "EF11112222")) invoice["InvDate"] = Drawn;
             var path = Path.GetTempFileName();
             File.WriteAllText(path, data.ToString());
             var s = new AppSession(path);
@@ -98,6 +99,30 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("[AwardDetailPage]", s.Device.Screen);
             var user = s.Server.State.Users.Single().User;
             Assert.Equal(("A123456789", "700", "00012345678901"), (user.Id, user.BankCode, user.BankAccount));
+        }
+
+        [Fact]
+        public void FastAwardScanLeadsToTheClaimOrSaysItLost()
+        {
+            using var s = Open();
+            var user = s.Server.State.Users.Single().User;
+            (user.Id, user.IdType, user.BankId, user.BankName, user.BankAccount) = ("A123456789", "1", "2", "中華郵政", "00012345678901");
+            // The left QR code (number, date, random, amounts, buyer, seller, 24 encryption characters) and the right "**".
+            string Scan(string number, string random, int amount, string seller) => s.Send($"scan {number}{Drawn.Year - 1911}{Drawn:MMdd}{random}{amount:X8}{amount:X8}00000000{seller}ABCDEFGHIJKLMNOPQRSTUVWX:**********:1:1:1:品項:1:{amount} || **");
+            s.Send("menu");
+            s.Send("item 1 4");
+            s.Send("tab 2");
+            s.Send("answer 1");
+            Assert.Contains("請掃描發票左側 QR Code", s.Send("scan https://example.com/ || **"));
+            s.Send("answer 1");
+            Assert.Contains("此發票尚未開獎或未中獎", Scan("EF11112222", "9012", 540, "80333992"));
+            s.Send("answer 1");
+            Assert.Contains("拍攝成功", Scan("AB12345678", "1234", 120, "22555003"));
+            s.Send("answer 1");
+            s.Send("type 0 Abc12345");
+            s.Send("answer 1");
+            Assert.Contains("[AwardDetailPage]", s.Device.Screen);
+            Assert.Contains("AB12345678", s.Device.Screen);
         }
     }
 }
