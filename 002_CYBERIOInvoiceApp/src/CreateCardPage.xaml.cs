@@ -1,3 +1,5 @@
+using CYBERIO.Invoice.ViewModel;
+
 namespace CYBERIO.Invoice.App;
 
 public partial class CreateCardPage : BasePage
@@ -6,4 +8,7 @@ public partial class CreateCardPage : BasePage
     {
         InitializeComponent();
     }
+
+    /// <summary>A carrier type picked: the view model shows its layout.</summary>
+    void OnCarrierPicked(object sender, EventArgs e) => ((CreateCardViewModel)BindingContext).OnSelectedPicker.Execute(((Picker)sender).SelectedItem);
 }

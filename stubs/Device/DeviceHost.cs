@@ -121,6 +121,16 @@ namespace CYBERIO.Invoice.Device
 			return Current.Items[n - 1];
 		}
 
+		/// <summary>A long press on a row: its context actions open as a dialog; the one answered runs.</summary>
+		async void Hold(List<Microsoft.Maui.Controls.MenuItem> actions)
+		{
+			var dialog = new Dialog { Title = "", Buttons = actions.Select(a => a.Text).ToArray() };
+			Dialogs.Add(dialog);
+			var answer = await dialog.Answer.Task;
+			Dialogs.Remove(dialog);
+			if (answer > 0) ((IMenuItemController)actions[answer - 1]).Activate();
+		}
+
 		void Execute(string line)
 		{
 			var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -139,6 +149,11 @@ namespace CYBERIO.Invoice.Device
 					var row = int.Parse(parts[2]) - 1;
 					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
 					Touch.Row(list, row);
+					break;
+				case "hold":
+					var held = Item(parts[1]).RowViews?.ElementAtOrDefault(int.Parse(parts[2]) - 1)?.Parent as Cell ?? throw new ArgumentException("no row " + parts[2]);
+					if (held.ContextActions.Count == 0) throw new ArgumentException("the row has no actions");
+					Hold(held.ContextActions.ToList());
 					break;
 				case "tab":
 					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
@@ -160,7 +175,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, hold N I, tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

@@ -167,7 +167,8 @@ namespace CYBERIO.Invoice.Device
 		static string Display(Picker picker, object item)
 		{
 			var probe = new Label { BindingContext = item };
-			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+			// A binding serves one target: each probe gets its own copy of the picker's path.
+			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding is Binding binding ? new Binding(binding.Path, binding.Mode, binding.Converter, binding.ConverterParameter, binding.StringFormat) : picker.ItemDisplayBinding);
 			return probe.Text;
 		}
 
