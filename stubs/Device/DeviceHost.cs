@@ -146,9 +146,18 @@ namespace CYBERIO.Invoice.Device
 				case "toggle": Touch.Toggle(Item(parts[1]).Element); break;
 				case "item":
 					var list = Item(parts[1]);
-					var row = int.Parse(parts[2]) - 1;
+					var rowAndPart = parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					var row = int.Parse(rowAndPart[0]) - 1;
 					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
-					Touch.Row(list, row);
+					// item N I J: the finger lands on part J of the row (the row's "taps"), which takes the touch itself.
+					if (rowAndPart.Length > 1) Touch.Tap(Device.Screen.RowTaps(list.RowViews[row])[int.Parse(rowAndPart[1]) - 1]);
+					else Touch.Row(list, row);
+					break;
+				case "move":
+					// The drag that reorders a list on the phone (ListViewSortableEffect, Android): row FROM dropped at TO.
+					var fromTo = parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+					var sorted = Item(parts[1]).Element switch { ItemsView v => v.ItemsSource, ListView l => l.ItemsSource, _ => null } as IOrderable ?? throw new ArgumentException("the list can't be reordered");
+					sorted.ChangeOrdinal(fromTo[0] - 1, fromTo[1] - 1);
 					break;
 				case "hold":
 					var held = Item(parts[1]).RowViews?.ElementAtOrDefault(int.Parse(parts[2]) - 1)?.Parent as Cell ?? throw new ArgumentException("no row " + parts[2]);
@@ -175,7 +184,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, hold N I, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [J], hold N I, move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

@@ -87,7 +87,7 @@ namespace CYBERIO.Invoice.Device
 		public void SetTextToClipboard(string text) => Microsoft.Maui.ApplicationModel.DataTransfer.Clipboard.SetTextAsync(text);
 		public string Scan(byte[] image) => null;
 		public List<string> MultiScan(byte[] image, CropRect rectangle) => new List<string>();
-		public void SetMemberShipCardWidget(List<MemberCard> memberCards) { }
+		public void SetMemberShipCardWidget(List<MemberCard> memberCards) => _host.Print("[widget] " + string.Join(" | ", memberCards.Select(c => c.CARD_NAME)));
 	}
 
 	public class DevicePicturePicker : IPicturePicker

@@ -204,6 +204,10 @@ namespace CYBERIO.Invoice.Device
 			return view;
 		}
 
+		/// <summary>The parts of a row that take a finger themselves (tap gestures inside the row's view).</summary>
+		public static List<Element> RowTaps(Element view) =>
+			new[] { view }.Concat(Children(view).SelectMany(RowTaps)).Where(e => HasTap(e) && (e is not VisualElement v || v.IsVisible)).Distinct().ToList();
+
 		void WalkRows(Element list, IEnumerable source, DataTemplate template, int depth)
 		{
 			var rows = source?.Cast<object>().SelectMany(r => list is ListView { IsGroupingEnabled: true } && r is IEnumerable g && r is not string ? g.Cast<object>() : new[] { r }).ToList() ?? new List<object>();
@@ -215,6 +219,8 @@ namespace CYBERIO.Invoice.Device
 				var view = Realize(list, template, rows[i]);
 				item.RowViews.Add(view);
 				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view));
+				var taps = view == null ? new List<Element>() : RowTaps(view);
+				if (taps.Count > 0) text += "  (taps: " + string.Join(" | ", taps.Select((t, j) => (j + 1) + " " + (t is Image image ? (image.Source as FileImageSource)?.File : string.Join(" ", Texts(t))))) + "; item " + (Items.Count) + " " + (i + 1) + " J)";
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
 			}
 		}
