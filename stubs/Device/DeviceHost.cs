@@ -52,6 +52,15 @@ namespace CYBERIO.Invoice.Device
 			DependencyService.RegisterSingleton<IPicturePicker>(new DevicePicturePicker(Settings));
 			DependencyService.RegisterSingleton<IPostNotificationPermissionService>(new DeviceNotificationPermission());
 			DependencyService.RegisterSingleton<IBackupService>(new BackupService());
+			// A hidden picker that the app opens itself (its renderer's Click): its choices as a dialog.
+			Device.Screen.OpenPicker = async picker =>
+			{
+				var dialog = new Dialog { Title = picker.Title, Buttons = picker.Items.ToArray() };
+				Dialogs.Add(dialog);
+				var answer = await dialog.Answer.Task;
+				Dialogs.Remove(dialog);
+				if (answer > 0) picker.SelectedIndex = answer - 1;
+			};
 		}
 
 		/// <summary>The number of the first item on the screen whose text holds text (for scripts and tests).</summary>
@@ -121,16 +130,6 @@ namespace CYBERIO.Invoice.Device
 			return Current.Items[n - 1];
 		}
 
-		/// <summary>A long press on a row: its context actions open as a dialog; the one answered runs.</summary>
-		async void Hold(List<Microsoft.Maui.Controls.MenuItem> actions)
-		{
-			var dialog = new Dialog { Title = "", Buttons = actions.Select(a => a.Text).ToArray() };
-			Dialogs.Add(dialog);
-			var answer = await dialog.Answer.Task;
-			Dialogs.Remove(dialog);
-			if (answer > 0) ((IMenuItemController)actions[answer - 1]).Activate();
-		}
-
 		void Execute(string line)
 		{
 			var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -159,11 +158,6 @@ namespace CYBERIO.Invoice.Device
 					var sorted = Item(parts[1]).Element switch { ItemsView v => v.ItemsSource, ListView l => l.ItemsSource, _ => null } as IOrderable ?? throw new ArgumentException("the list can't be reordered");
 					sorted.ChangeOrdinal(fromTo[0] - 1, fromTo[1] - 1);
 					break;
-				case "hold":
-					var held = Item(parts[1]).RowViews?.ElementAtOrDefault(int.Parse(parts[2]) - 1)?.Parent as Cell ?? throw new ArgumentException("no row " + parts[2]);
-					if (held.ContextActions.Count == 0) throw new ArgumentException("the row has no actions");
-					Hold(held.ContextActions.ToList());
-					break;
 				case "tab":
 					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
 					tabs.CurrentPage = tabs.Children[int.Parse(parts[1]) - 1];
@@ -184,7 +178,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [J], hold N I, move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [J], move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

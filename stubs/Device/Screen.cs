@@ -67,6 +67,8 @@ namespace CYBERIO.Invoice.Device
 				screen._out.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((p, i) => (i + 1) + " " + p.Title + (p == tabs.CurrentPage ? "*" : ""))));
 			if (page is ContentPage content && content.Content != null) screen.Walk(content.Content);
 			else if (page != null) foreach (var child in ((IVisualTreeElement)page).GetVisualChildren().OfType<Element>()) screen.Walk(child);
+			// The page's toolbar (its own items, else its tab host's).
+			foreach (var tool in page?.ToolbarItems.Count > 0 ? page.ToolbarItems : tabs?.ToolbarItems ?? new List<ToolbarItem>()) screen.Add(tool, "toolbar", tool.Text, 0);
 			foreach (var dialog in dialogs)
 			{
 				screen._out.AppendLine("---- dialog: " + dialog.Title);
@@ -92,8 +94,13 @@ namespace CYBERIO.Invoice.Device
 
 		public static bool HasTap(Element element) => element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
+		/// <summary>Opens a picker the way its platform renderer's Click does (set by the device).</summary>
+		public static Action<Picker> OpenPicker;
+
 		void Walk(Element element, int depth = 0)
 		{
+			if (element is Picker opened && opened.GetType().GetField("Click") is FieldInfo click && click.GetValue(opened) == null)
+				click.SetValue(opened, (Action)(() => OpenPicker?.Invoke(opened)));
 			if (element is VisualElement visual && !visual.IsVisible) return;
 			switch (element)
 			{
@@ -139,6 +146,10 @@ namespace CYBERIO.Invoice.Device
 				case ListView list:
 					WalkRows(list, list.ItemsSource, list.ItemTemplate, depth);
 					return;
+				case TableView table:
+					foreach (var section in table.Root)
+						foreach (var cell in section.OfType<ViewCell>()) Walk(cell.View, depth);
+					return;
 				case Image image when HasTap(image):
 					Add(image, "image tap", (image.Source as FileImageSource)?.File, depth);
 					return;
@@ -167,8 +178,8 @@ namespace CYBERIO.Invoice.Device
 		static string Display(Picker picker, object item)
 		{
 			var probe = new Label { BindingContext = item };
-			// A binding serves one target: each probe gets its own copy of the picker's path.
-			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding is Binding binding ? new Binding(binding.Path, binding.Mode, binding.Converter, binding.ConverterParameter, binding.StringFormat) : picker.ItemDisplayBinding);
+			// A binding serves one target: each probe gets its own copy.
+			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding is Binding b ? new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat) : picker.ItemDisplayBinding);
 			return probe.Text;
 		}
 
@@ -222,6 +233,9 @@ namespace CYBERIO.Invoice.Device
 				var taps = view == null ? new List<Element>() : RowTaps(view);
 				if (taps.Count > 0) text += "  (taps: " + string.Join(" | ", taps.Select((t, j) => (j + 1) + " " + (t is Image image ? (image.Source as FileImageSource)?.File : string.Join(" ", Texts(t))))) + "; item " + (Items.Count) + " " + (i + 1) + " J)";
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
+				// A row's long-press menu (ViewCell.ContextActions), one numbered item an action.
+				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
+					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
 		}
 
