@@ -115,6 +115,7 @@ namespace CYBERIO.Invoice.Tests
             s.Tap("手動輸入");
             s.Type("請輸入會員卡號", "CF001");
             Assert.Contains("此會員卡已存在", s.Tap("確認"));
+            s.Send("answer 1");
         }
     }
 }
