@@ -145,11 +145,10 @@ namespace CYBERIO.Invoice.Device
 				case "toggle": Touch.Toggle(Item(parts[1]).Element); break;
 				case "item":
 					var list = Item(parts[1]);
-					var rowAndPart = parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					var row = int.Parse(rowAndPart[0]) - 1;
+					var rowPart = parts[2].Split(' ');
+					var row = int.Parse(rowPart[0]) - 1;
 					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
-					// item N I J: the finger lands on part J of the row (the row's "taps"), which takes the touch itself.
-					if (rowAndPart.Length > 1) Touch.Tap(Device.Screen.RowTaps(list.RowViews[row])[int.Parse(rowAndPart[1]) - 1]);
+					if (rowPart.Length > 1) Touch.RowPart(list, row, int.Parse(rowPart[1]) - 1);
 					else Touch.Row(list, row);
 					break;
 				case "move":
@@ -178,7 +177,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [J], move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

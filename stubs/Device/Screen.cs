@@ -2,6 +2,7 @@
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.Device
@@ -115,7 +116,7 @@ namespace CYBERIO.Invoice.Device
 					Add(editor, "editor", editor.Text + (string.IsNullOrEmpty(editor.Text) ? "(" + editor.Placeholder + ")" : ""), depth);
 					return;
 				case Button button:
-					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File, depth);
+					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File ?? SemanticProperties.GetDescription(button), depth);
 					return;
 				case ImageButton imageButton:
 					Add(imageButton, "button", (imageButton.Source as FileImageSource)?.File, depth);
@@ -135,7 +136,7 @@ namespace CYBERIO.Invoice.Device
 					Add(date, "date", date.Date?.ToString("yyyy-MM-dd"), depth);
 					return;
 				case WebView web:
-					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html)", depth);
+					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html) " + HtmlText((web.Source as HtmlWebViewSource)?.Html), depth);
 					return;
 				case CarouselView carousel:
 					WalkCarousel(carousel, depth);
@@ -174,6 +175,10 @@ namespace CYBERIO.Invoice.Device
 			if (pressable) Add(element, "tap", string.Join(" ", Texts(element)), depth);
 			foreach (var child in Children(element)) Walk(child, pressable ? depth + 1 : depth);
 		}
+
+		/// <summary>An HTML page as a line of text: its head dropped, tags and runs of white space made one space.</summary>
+		static string HtmlText(string html) => html == null ? "" :
+			Regex.Replace(Regex.Replace(Regex.Replace(html, "<head.*?</head>", "", RegexOptions.Singleline), "<[^>]*>", " "), @"\s+", " ").Trim();
 
 		static string Display(Picker picker, object item)
 		{
@@ -215,10 +220,6 @@ namespace CYBERIO.Invoice.Device
 			return view;
 		}
 
-		/// <summary>The parts of a row that take a finger themselves (tap gestures inside the row's view).</summary>
-		public static List<Element> RowTaps(Element view) =>
-			new[] { view }.Concat(Children(view).SelectMany(RowTaps)).Where(e => HasTap(e) && (e is not VisualElement v || v.IsVisible)).Distinct().ToList();
-
 		void WalkRows(Element list, IEnumerable source, DataTemplate template, int depth)
 		{
 			var rows = source?.Cast<object>().SelectMany(r => list is ListView { IsGroupingEnabled: true } && r is IEnumerable g && r is not string ? g.Cast<object>() : new[] { r }).ToList() ?? new List<object>();
@@ -229,15 +230,17 @@ namespace CYBERIO.Invoice.Device
 			{
 				var view = Realize(list, template, rows[i]);
 				item.RowViews.Add(view);
-				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view));
-				var taps = view == null ? new List<Element>() : RowTaps(view);
-				if (taps.Count > 0) text += "  (taps: " + string.Join(" | ", taps.Select((t, j) => (j + 1) + " " + (t is Image image ? (image.Source as FileImageSource)?.File : string.Join(" ", Texts(t))))) + "; item " + (Items.Count) + " " + (i + 1) + " J)";
+				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view)) + string.Concat(Switches(view).Select(t => t.IsToggled ? " [on]" : " [off]"));
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
 				// A row's long-press menu (ViewCell.ContextActions), one numbered item an action.
 				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
 					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
 		}
+
+		/// <summary>The switches inside a row (shown after its texts).</summary>
+		static IEnumerable<Switch> Switches(Element element) =>
+			(element is Switch toggle ? new[] { toggle } : Enumerable.Empty<Switch>()).Concat(Children(element).SelectMany(Switches));
 
 		void WalkCarousel(CarouselView carousel, int depth)
 		{

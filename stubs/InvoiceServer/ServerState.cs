@@ -200,7 +200,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 			var info = Data.AppVersion;
 			if (int.TryParse(appVersion?.Split('.').LastOrDefault(), out int current) && int.TryParse(info.VersionNumber?.Split('.').LastOrDefault(), out int latest) && current < latest)
 			{
-				return new Response<VersionCheckInfo>(info, ReturnCodes.CODE_APPVERMISS, info.Message) { Info = info.StoreUrl };
+				// The update answer carries the version (with the store link) as JSON in Info, as CommonService.CheckAppVersion reads it.
+				return new Response { ReturnCode = ReturnCodes.CODE_APPVERMISS, Message = info.Message, Info = JsonConvert.SerializeObject(info) };
 			}
 			return Ok(info);
 		}
@@ -298,7 +299,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 
 		private static DateTime PeriodEnd(string period) => new DateTime(int.Parse(period.Substring(0, 3)) + 1911, int.Parse(period.Substring(3, 2)), 1);
 
-		/// <summary>The given periods plus the last three drawn ones (drawn on the 25th of the month after).</summary>
+		/// <summary>The given periods plus the last three drawn ones (drawn on the 25th of the month after), oldest first: the app starts on the last.</summary>
 		public List<PrizeInfo> Prizes()
 		{
 			var given = Data.Prizes.ToDictionary(p => p.InvoiceYM);
@@ -309,7 +310,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 				string Number() => random.Next(0, 100000000).ToString("00000000");
 				given[period] = new PrizeNumbers { InvoiceYM = period, Super = Number(), Special = Number(), Top = new List<string> { Number(), Number(), Number() } };
 			}
-			return given.Values.OrderByDescending(p => p.InvoiceYM).Select(ToPrizeInfo).ToList();
+			return given.Values.OrderBy(p => p.InvoiceYM).Select(ToPrizeInfo).ToList();
 		}
 
 		private static PrizeInfo ToPrizeInfo(PrizeNumbers n)
@@ -336,6 +337,9 @@ namespace CYBERIO.Invoice.InvoiceServer
 					Prize(PrizeTypes.Fourth, "四獎", 4000, "4千", 5, n.Top),
 					Prize(PrizeTypes.Fifth, "五獎", 1000, "1千", 4, n.Top),
 					Prize(PrizeTypes.Sixth, "六獎", 200, "2百", 3, n.Top),
+					// No prize of their own: the app's 3-digit check tells whose last three digits these are.
+					Prize(PrizeTypes.DrawPosition, "特別獎", 0, "", 8, new[] { n.Super }),
+					Prize(PrizeTypes.DrawPosition, "特獎", 0, "", 8, new[] { n.Special }),
 				},
 			};
 		}
@@ -361,7 +365,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			var info = prizes.FirstOrDefault(p => p.InvoiceYM == period);
 			if (info == null || string.IsNullOrEmpty(invNum))
 			{
-				return (prizes.Count > 0 && string.CompareOrdinal(period, prizes.Last().InvoiceYM) < 0 ? InvoiceStatus.OutOfRange : InvoiceStatus.NotYet, null);
+				return (prizes.Count > 0 && string.CompareOrdinal(period, prizes.First().InvoiceYM) < 0 ? InvoiceStatus.OutOfRange : InvoiceStatus.NotYet, null);
 			}
 			var won = info.PrizeData.Where(p => invNum.Length >= p.PrizeDigit && p.PrizeNum.Contains(invNum.Substring(invNum.Length - p.PrizeDigit)))
 				.OrderByDescending(p => p.PrizeAmount).FirstOrDefault();
@@ -403,6 +407,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 				.Where(i => string.IsNullOrEmpty(req.InvPeriod) || i.InvPeriod == req.InvPeriod)
 				.Where(i => !req.OnlyWinningInv || i.InvStatus == InvoiceStatus.Win)
 				.OrderByDescending(i => i.InvDate).ToList();
+			// Winning ones asked for a claim (the award list) come with the carrier's status, Normal: the app's claim path for them.
+			if (req.OnlyWinningInv) list.ForEach(i => i.CarrierStatus = CarrierStatus.Normal);
 			return Ok(list);
 		}
 
@@ -466,7 +472,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			user.Claims.Add(new GetAwardLogResp
 			{
 				TxnNo = $"T{now:yyyyMMddHHmmss}{user.Claims.Count + 1:000}", SendDate = now, InvNum = req.InvNum, InvDate = req.InvDate, SellerName = req.SellerName,
-				Status = "9", TxnInfo = "獎金入帳中", InvAmount = req.Amount, InvPeriod = req.InvPeriod, SellerBan = req.SellerBan, Id = user.User.Id,
+				Status = "0", TxnInfo = "獎金入帳中", InvAmount = req.Amount, InvPeriod = req.InvPeriod, SellerBan = req.SellerBan, Id = user.User.Id,
 				BankId = user.User.BankId, BankAccount = user.User.BankAccount, PrizeType = prize.PrizeType.PrizeTypeConvert(), PrizeTypeC = prize.PrizeTypeC,
 				PrizeAmount = prize.PrizeAmount, PrizeAmountC = prize.PrizeAmountC, TxnAmount = prize.PrizeAmount,
 			});
@@ -476,12 +482,13 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public Response UploadInvoiceImage(UserRecord user, UploadInvoiceImageReq req)
 		{
 			if (string.IsNullOrEmpty(req.ImageName) || string.IsNullOrEmpty(req.Image)) return Fail(ReturnCodes.CODE_FAILURE, "缺少圖檔");
-			user.Images[req.ImageName + req.InvPeriod] = req.Image;
+			user.Images[req.ImageName] = req.Image;
 			return Ok();
 		}
 
 		public Response GetInvoiceImage(UserRecord user, GetInvoiceImageReq req) =>
-			user.Images.TryGetValue(req.InvNum + req.InvPeriod, out var image) ? Ok<object>(null, image) : Fail(ReturnCodes.CODE_INVSEARCHERROR, "查無此發票圖檔");
+			// The app names an invoice's image mobile + number + period + ".png".
+			user.Images.TryGetValue(user.User.Mobile + req.InvNum + req.InvPeriod + ".png", out var image) ? Ok<object>(null, image) : Fail(ReturnCodes.CODE_INVSEARCHERROR, "查無此發票圖檔");
 
 		// ---- donations ----
 
