@@ -151,6 +151,12 @@ namespace CYBERIO.Invoice.Device
 					if (rowPart.Length > 1) Touch.RowPart(list, row, int.Parse(rowPart[1]) - 1);
 					else Touch.Row(list, row);
 					break;
+				case "move":
+					// The drag that reorders a list on the phone (ListViewSortableEffect, Android): row FROM dropped at TO.
+					var fromTo = parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+					var sorted = Item(parts[1]).Element switch { ItemsView v => v.ItemsSource, ListView l => l.ItemsSource, _ => null } as IOrderable ?? throw new ArgumentException("the list can't be reordered");
+					sorted.ChangeOrdinal(fromTo[0] - 1, fromTo[1] - 1);
+					break;
 				case "tab":
 					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
 					tabs.CurrentPage = tabs.Children[int.Parse(parts[1]) - 1];
@@ -171,7 +177,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}
