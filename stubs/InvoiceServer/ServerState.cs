@@ -303,7 +303,9 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public List<PrizeInfo> Prizes()
 		{
 			var given = Data.Prizes.ToDictionary(p => p.InvoiceYM);
-			var last = PeriodEnd(PeriodOf(Now().AddMonths(-1).AddDays(-24)));
+			// A period is drawn on the 25th of the month after it: 24 days back, the last one drawn ends before that month.
+			var drawnMonth = Now().AddDays(-24);
+			var last = PeriodEnd(PeriodOf(drawnMonth.AddMonths(drawnMonth.Month % 2 == 0 ? -2 : -1)));
 			foreach (var period in Enumerable.Range(0, 3).Select(i => PeriodOf(last.AddMonths(-2 * i))).Where(p => !given.ContainsKey(p)))
 			{
 				var random = new Random(int.Parse(period));

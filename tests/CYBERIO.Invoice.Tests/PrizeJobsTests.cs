@@ -10,13 +10,16 @@ namespace CYBERIO.Invoice.Tests
     /// </summary>
     public class PrizeJobsTests
     {
-        static readonly DateTime Drawn = DateTime.Today.AddMonths(-1).AddDays(-24);
+        static readonly PeriodItem[] DrawnPeriods = PeriodContext.CreateByAwardDate();
+        // The newest drawn period; its prizes are claimed from the 6th of the month after the draw, before that the one before it.
+        static readonly DateTime Newest = DrawnPeriods[1].PeriodDateTime;
+        static readonly DateTime Claimable = DateTime.Today >= Newest.AddMonths(3).AddDays(5) ? Newest : DrawnPeriods[0].PeriodDateTime;
 
-        static AppSession Open()
+        static AppSession Open(DateTime drawn)
         {
             var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-            data["Prizes"][0]["InvoiceYM"] = ServerState.PeriodOf(Drawn);
-            foreach (var invoice in data["Invoices"].Where(i => (string)i["InvNum"] is "AB12345678" or "EF11112222")) invoice["InvDate"] = Drawn;
+            data["Prizes"][0]["InvoiceYM"] = ServerState.PeriodOf(drawn);
+            foreach (var invoice in data["Invoices"].Where(i => (string)i["InvNum"] is "AB12345678" or "EF11112222")) invoice["InvDate"] = drawn;
             var path = Path.GetTempFileName();
             File.WriteAllText(path, data.ToString());
             var s = new AppSession(path);
@@ -28,7 +31,7 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void PrizeNumbersOfThePeriodsAndTheirLinks()
         {
-            using var s = Open();
+            using var s = Open(Newest);
             s.Send("menu");
             s.Send("item 1 3");
             Assert.Contains("91734520", s.Device.Screen);
@@ -43,7 +46,7 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void ThreeDigitCheckSaysWhichPrizeOrNone()
         {
-            using var s = Open();
+            using var s = Open(Newest);
             s.Send("menu");
             s.Send("item 1 3");
             s.Send("tab 2");
@@ -57,7 +60,7 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void AwardListClaimShowsInTheHistory()
         {
-            using var s = Open();
+            using var s = Open(Claimable);
             var user = s.Server.State.Users.Single().User;
             (user.Id, user.IdType, user.BankId, user.BankName, user.BankAccount) = ("A123456789", "1", "2", "中華郵政", "00012345678901");
             s.Send("menu");
@@ -76,7 +79,7 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void UserAwardInfoIsSavedAfterAMalformedIdentityNumber()
         {
-            using var s = Open();
+            using var s = Open(Claimable);
             s.Send("menu");
             s.Send("item 1 4");
             s.Send("item 2 1");
@@ -104,11 +107,11 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void FastAwardScanLeadsToTheClaimOrSaysItLost()
         {
-            using var s = Open();
+            using var s = Open(Claimable);
             var user = s.Server.State.Users.Single().User;
             (user.Id, user.IdType, user.BankId, user.BankName, user.BankAccount) = ("A123456789", "1", "2", "中華郵政", "00012345678901");
             // The left QR code (number, date, random, amounts, buyer, seller, 24 encryption characters) and the right "**".
-            string Scan(string number, string random, int amount, string seller) => s.Send($"scan {number}{Drawn.Year - 1911}{Drawn:MMdd}{random}{amount:X8}{amount:X8}00000000{seller}ABCDEFGHIJKLMNOPQRSTUVWX:**********:1:1:1:品項:1:{amount} || **");
+            string Scan(string number, string random, int amount, string seller) => s.Send($"scan {number}{Claimable.Year - 1911}{Claimable:MMdd}{random}{amount:X8}{amount:X8}00000000{seller}ABCDEFGHIJKLMNOPQRSTUVWX:**********:1:1:1:品項:1:{amount} || **");
             s.Send("menu");
             s.Send("item 1 4");
             s.Send("tab 2");
