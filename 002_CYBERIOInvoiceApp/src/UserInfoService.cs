@@ -18,7 +18,6 @@ public class UserInfoService : IUserInfoService
             return;
         user.UserName = userName;
         user.UserImage = image;
-        ServiceContext.UserService.UpdateUserInfo(user).Wait();
     }
 
     public bool GetGuideSetting() => Preferences.Get("GuideViewed", false);

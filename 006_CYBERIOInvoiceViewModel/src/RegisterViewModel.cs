@@ -98,9 +98,7 @@ public class RegisterViewModel : BaseViewModel
 
             using (this.LoadingScope)
             {
-                // CheckVerify is sent as Verify, so the confirmation field is never sent to the
-                // server.
-                var resp = await ServiceContext.UserService.AppCarRegOTP(new AppCarRegOTPInfo() { PhoneNo = Mobile, Email = Email, Verify = Verify, CheckVerify = Verify });
+                var resp = await ServiceContext.UserService.AppCarRegOTP(new AppCarRegOTPInfo() { PhoneNo = Mobile, Email = Email, Verify = Verify, CheckVerify = CheckVerify });
                 if (CheckResult(resp, true))
                 {
                     ShowOneTimeVerify = true;
@@ -126,7 +124,7 @@ public class RegisterViewModel : BaseViewModel
             using (this.LoadingScope)
             {
                 var resp = await ServiceContext.UserService.AppCarRegOTP(
-                    new AppCarRegOTPInfo { PhoneNo = Mobile, Email = Email, Verify = Verify, CheckVerify = Verify, OneTimeVerify = OneTimeVerify });
+                    new AppCarRegOTPInfo { PhoneNo = Mobile, Email = Email, Verify = Verify, CheckVerify = CheckVerify, OneTimeVerify = OneTimeVerify });
                 if (CheckResult(resp, true))
                 {
                     await ShowAlert(Wordings.RegSucess);

@@ -25,10 +25,11 @@ namespace CYBERIO.Invoice.Device
 		public async Task<bool> Alert(string title, string content, string okButton, string cancelButton) =>
 			(await Open(title, content, false, okButton, cancelButton)).Answer.Task.Result == 1;
 
-		public async Task<LogoutAlertResult> LogoutAlert(string title, string content, string okButton, string notButton, string cancelButton)
+		// Droid's order: the first button cancels, the second keeps the data, the third doesn't.
+		public async Task<LogoutAlertResult> LogoutAlert(string title, string content, string cancelButton, string okButton, string notButton)
 		{
-			var answer = (await Open(title, content, false, okButton, notButton, cancelButton)).Answer.Task.Result;
-			return answer == 1 ? new LogoutAlertResult { IsKeep = true } : answer == 2 ? new LogoutAlertResult { IsKeep = false } : new LogoutAlertResult { IsCancel = true };
+			var answer = (await Open(title, content, false, cancelButton, okButton, notButton)).Answer.Task.Result;
+			return answer == 2 ? new LogoutAlertResult { IsKeep = true } : answer == 3 ? new LogoutAlertResult { IsKeep = false } : new LogoutAlertResult { IsCancel = true };
 		}
 
 		public async Task<InputAlertResult> Alert(string title, string content, string okButton, string cancelButton, string EntryPlaceholder, bool IsSecure = true)

@@ -108,7 +108,7 @@ namespace CYBERIO.Invoice.Device
 					Add(editor, "editor", editor.Text + (string.IsNullOrEmpty(editor.Text) ? "(" + editor.Placeholder + ")" : ""), depth);
 					return;
 				case Button button:
-					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File, depth);
+					Add(button, "button", button.Text ?? (button.ImageSource as FileImageSource)?.File ?? SemanticProperties.GetDescription(button), depth);
 					return;
 				case ImageButton imageButton:
 					Add(imageButton, "button", (imageButton.Source as FileImageSource)?.File, depth);
@@ -132,6 +132,13 @@ namespace CYBERIO.Invoice.Device
 					return;
 				case CarouselView carousel:
 					WalkCarousel(carousel, depth);
+					return;
+				case TableView table:
+					foreach (var section in table.Root)
+					{
+						if (!string.IsNullOrWhiteSpace(section.Title)) Add(table, "label", section.Title, depth);
+						foreach (var cell in section.OfType<ViewCell>()) if (cell.View != null) Walk(cell.View, depth + 1);
+					}
 					return;
 				case ItemsView items:
 					WalkRows(items, items.ItemsSource, items.ItemTemplate, depth);
@@ -209,6 +216,8 @@ namespace CYBERIO.Invoice.Device
 			var item = Add(list, "list", rows.Count + " rows (item " + (Items.Count + 1) + " I)", depth);
 			item.Rows = rows;
 			item.RowViews = new List<View>();
+			if (list is ListView { Header: not null, HeaderTemplate: not null } headed && Realize(headed, headed.HeaderTemplate, headed.Header) is View header)
+				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("header: ").AppendLine(string.Join(" ", Texts(header)));
 			for (var i = 0; i < rows.Count; i++)
 			{
 				var view = Realize(list, template, rows[i]);

@@ -162,7 +162,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			if (user.VerifyCode != req.OldVerificationCode) return Fail(ReturnCodes.CODE_NOTMATCH, "原驗證碼錯誤");
 			if (string.IsNullOrEmpty(req.NewVerificationCode) || req.NewVerificationCode != req.CVerificationCode) return Fail(ReturnCodes.CODE_NOTMATCH, "新驗證碼與確認驗證碼不一致");
 			user.VerifyCode = req.NewVerificationCode;
-			return Ok();
+			return Ok<object>(null, "驗證碼變更成功");
 		}
 
 		public Response UpdateUserData(UserRecord user, UpdateUserDataReq req)
