@@ -52,6 +52,15 @@ namespace CYBERIO.Invoice.Device
 			DependencyService.RegisterSingleton<IPicturePicker>(new DevicePicturePicker(Settings));
 			DependencyService.RegisterSingleton<IPostNotificationPermissionService>(new DeviceNotificationPermission());
 			DependencyService.RegisterSingleton<IBackupService>(new BackupService());
+			// A hidden picker that the app opens itself (its renderer's Click): its choices as a dialog.
+			Device.Screen.OpenPicker = async picker =>
+			{
+				var dialog = new Dialog { Title = picker.Title, Buttons = picker.Items.ToArray() };
+				Dialogs.Add(dialog);
+				var answer = await dialog.Answer.Task;
+				Dialogs.Remove(dialog);
+				if (answer > 0) picker.SelectedIndex = answer - 1;
+			};
 		}
 
 		/// <summary>The number of the first item on the screen whose text holds text (for scripts and tests).</summary>
@@ -136,9 +145,11 @@ namespace CYBERIO.Invoice.Device
 				case "toggle": Touch.Toggle(Item(parts[1]).Element); break;
 				case "item":
 					var list = Item(parts[1]);
-					var row = int.Parse(parts[2]) - 1;
+					var rowPart = parts[2].Split(' ');
+					var row = int.Parse(rowPart[0]) - 1;
 					if (list.Rows == null || row < 0 || row >= list.Rows.Count) throw new ArgumentException("no row " + parts[2]);
-					Touch.Row(list, row);
+					if (rowPart.Length > 1) Touch.RowPart(list, row, int.Parse(rowPart[1]) - 1);
+					else Touch.Row(list, row);
 					break;
 				case "tab":
 					var tabs = Current.Tabs ?? throw new ArgumentException("no tabs");
@@ -160,7 +171,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], tab I, scan TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

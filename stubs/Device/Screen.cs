@@ -2,6 +2,7 @@
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Maui.Controls;
 
 namespace CYBERIO.Invoice.Device
@@ -67,6 +68,8 @@ namespace CYBERIO.Invoice.Device
 				screen._out.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((p, i) => (i + 1) + " " + p.Title + (p == tabs.CurrentPage ? "*" : ""))));
 			if (page is ContentPage content && content.Content != null) screen.Walk(content.Content);
 			else if (page != null) foreach (var child in ((IVisualTreeElement)page).GetVisualChildren().OfType<Element>()) screen.Walk(child);
+			// The page's toolbar (its own items, else its tab host's).
+			foreach (var tool in page?.ToolbarItems.Count > 0 ? page.ToolbarItems : tabs?.ToolbarItems ?? new List<ToolbarItem>()) screen.Add(tool, "toolbar", tool.Text, 0);
 			foreach (var dialog in dialogs)
 			{
 				screen._out.AppendLine("---- dialog: " + dialog.Title);
@@ -92,8 +95,13 @@ namespace CYBERIO.Invoice.Device
 
 		public static bool HasTap(Element element) => element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
+		/// <summary>Opens a picker the way its platform renderer's Click does (set by the device).</summary>
+		public static Action<Picker> OpenPicker;
+
 		void Walk(Element element, int depth = 0)
 		{
+			if (element is Picker opened && opened.GetType().GetField("Click") is FieldInfo click && click.GetValue(opened) == null)
+				click.SetValue(opened, (Action)(() => OpenPicker?.Invoke(opened)));
 			if (element is VisualElement visual && !visual.IsVisible) return;
 			switch (element)
 			{
@@ -128,23 +136,20 @@ namespace CYBERIO.Invoice.Device
 					Add(date, "date", date.Date?.ToString("yyyy-MM-dd"), depth);
 					return;
 				case WebView web:
-					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html)", depth);
+					Add(web, "web", (web.Source as UrlWebViewSource)?.Url ?? "(html) " + HtmlText((web.Source as HtmlWebViewSource)?.Html), depth);
 					return;
 				case CarouselView carousel:
 					WalkCarousel(carousel, depth);
-					return;
-				case TableView table:
-					foreach (var section in table.Root)
-					{
-						if (!string.IsNullOrWhiteSpace(section.Title)) Add(table, "label", section.Title, depth);
-						foreach (var cell in section.OfType<ViewCell>()) if (cell.View != null) Walk(cell.View, depth + 1);
-					}
 					return;
 				case ItemsView items:
 					WalkRows(items, items.ItemsSource, items.ItemTemplate, depth);
 					return;
 				case ListView list:
 					WalkRows(list, list.ItemsSource, list.ItemTemplate, depth);
+					return;
+				case TableView table:
+					foreach (var section in table.Root)
+						foreach (var cell in section.OfType<ViewCell>()) Walk(cell.View, depth);
 					return;
 				case Image image when HasTap(image):
 					Add(image, "image tap", (image.Source as FileImageSource)?.File, depth);
@@ -171,10 +176,15 @@ namespace CYBERIO.Invoice.Device
 			foreach (var child in Children(element)) Walk(child, pressable ? depth + 1 : depth);
 		}
 
+		/// <summary>An HTML page as a line of text: its head dropped, tags and runs of white space made one space.</summary>
+		static string HtmlText(string html) => html == null ? "" :
+			Regex.Replace(Regex.Replace(Regex.Replace(html, "<head.*?</head>", "", RegexOptions.Singleline), "<[^>]*>", " "), @"\s+", " ").Trim();
+
 		static string Display(Picker picker, object item)
 		{
 			var probe = new Label { BindingContext = item };
-			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+			// A binding serves one target: each probe gets its own copy.
+			probe.SetBinding(Label.TextProperty, picker.ItemDisplayBinding is Binding b ? new Binding(b.Path, b.Mode, b.Converter, b.ConverterParameter, b.StringFormat) : picker.ItemDisplayBinding);
 			return probe.Text;
 		}
 
@@ -222,10 +232,17 @@ namespace CYBERIO.Invoice.Device
 			{
 				var view = Realize(list, template, rows[i]);
 				item.RowViews.Add(view);
-				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view));
+				var text = view == null ? rows[i]?.ToString() : string.Join(" ", Texts(view)) + string.Concat(Switches(view).Select(t => t.IsToggled ? " [on]" : " [off]"));
 				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("row ").Append(i + 1).Append(": ").AppendLine(text);
+				// A row's long-press menu (ViewCell.ContextActions), one numbered item an action.
+				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
+					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
 		}
+
+		/// <summary>The switches inside a row (shown after its texts).</summary>
+		static IEnumerable<Switch> Switches(Element element) =>
+			(element is Switch toggle ? new[] { toggle } : Enumerable.Empty<Switch>()).Concat(Children(element).SelectMany(Switches));
 
 		void WalkCarousel(CarouselView carousel, int depth)
 		{

@@ -26,6 +26,15 @@ namespace CYBERIO.Invoice.Device
 					case Switch or CheckBox:
 						Toggle(target);
 						return;
+					case InputView input:
+						// A touch gives the entry the focus (what the app's Focused handlers wait for); with no platform
+						// handler here the app's Unfocus() leaves it set, so it is dropped first.
+						((IView)input).IsFocused = false;
+						((IView)input).IsFocused = true;
+						return;
+					case Microsoft.Maui.Controls.MenuItem menuItem:
+						((IMenuItemController)menuItem).Activate();
+						return;
 				}
 				if (Screen.HasTap(target))
 				{
@@ -115,8 +124,28 @@ namespace CYBERIO.Invoice.Device
 			}
 		}
 
+		/// <summary>The part-th thing to tap inside a row (a row's own links and buttons), in the row's order.</summary>
+		public static void RowPart(ScreenItem list, int row, int part)
+		{
+			var view = list.RowViews?[row] ?? throw new ArgumentException("row has no view");
+			var taps = Descendants(view).Where(e => Screen.HasTap(e) || e is Button or ImageButton).ToList();
+			if (part < 0 || part >= taps.Count) throw new ArgumentException("the row has " + taps.Count + " things to tap");
+			Tap(taps[part]);
+		}
+
 		static IEnumerable<Element> Descendants(Element element) =>
 			new[] { element }.Concat(Screen.Children(element).SelectMany(Descendants));
+
+		const string FrameMark = "[camera frame]\n";
+
+		public static byte[] Frame(string[] texts) => System.Text.Encoding.UTF8.GetBytes(FrameMark + string.Join("\n", texts));
+
+		/// <summary>The texts in a frame of this camera; null for any other picture.</summary>
+		public static List<string> ReadFrame(byte[] image)
+		{
+			var text = image == null ? "" : System.Text.Encoding.UTF8.GetString(image);
+			return text.StartsWith(FrameMark) ? text.Substring(FrameMark.Length).Split('\n').ToList() : null;
+		}
 
 		/// <summary>The camera reads the texts: the scanner view gets them as one scan result, as its renderer hands them on.</summary>
 		public static void Scan(Element scanner, string[] texts)
@@ -128,6 +157,8 @@ namespace CYBERIO.Invoice.Device
 			var items = resultType.GetProperty("Items");
 			items.SetValue(result, items.PropertyType.IsArray ? texts : texts.ToList());
 			resultType.GetProperty("TaskCompletionSource")?.SetValue(result, new TaskCompletionSource<bool>());
+			// The camera's frame (kept by the app as the invoice's picture and scanned again) holds the texts it read.
+			foreach (var frame in new[] { "ImageData", "FastArray" }) resultType.GetProperty(frame)?.SetValue(result, Frame(texts));
 			if (resultType.GetProperty("BarcodeFormat") is PropertyInfo format && format.PropertyType.IsEnum)
 				format.SetValue(result, Enum.Parse(format.PropertyType, "QR_CODE"));
 			if (raise != null) raise.Invoke(scanner, new[] { result });
