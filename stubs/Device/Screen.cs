@@ -226,6 +226,8 @@ namespace CYBERIO.Invoice.Device
 			var item = Add(list, "list", rows.Count + " rows (item " + (Items.Count + 1) + " I)", depth);
 			item.Rows = rows;
 			item.RowViews = new List<View>();
+			if (list is ListView { Header: not null, HeaderTemplate: not null } headed && Realize(headed, headed.HeaderTemplate, headed.Header) is View header)
+				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("header: ").AppendLine(string.Join(" ", Texts(header)));
 			for (var i = 0; i < rows.Count; i++)
 			{
 				var view = Realize(list, template, rows[i]);
