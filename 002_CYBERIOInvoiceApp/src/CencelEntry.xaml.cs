@@ -253,9 +253,8 @@ public partial class CencelEntry : CancelEntryBase
         // EntryText binding already raises TextChanged.
         this.entry.TextChanged += this.Entry_TextChanged;
 
-        // All of these bindings are one-way from this control to the inner entry. Typing never
-        // writes back to EntryText, so the control's own properties stay the source and the entry
-        // only mirrors them.
+        // These bindings are one-way from this control to the inner entry, except Text: typing
+        // writes back to EntryText.
         this.entry.SetBinding(ActionEntry.ActionTypeProperty, new Binding { Source = this, Path = "EntryAction", Mode = BindingMode.OneWay });
         // Text on the entry is also bound to the binding context in XAML. This binding is set
         // afterwards on the same property and replaces it.
