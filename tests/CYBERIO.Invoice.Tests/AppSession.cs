@@ -2,6 +2,7 @@ using System.Reflection;
 using CYBERIO.Invoice.Device;
 using CYBERIO.Invoice.ViewModel;
 using CYBERIO.Invoice.InvoiceServer;
+using Newtonsoft.Json.Linq;
 
 namespace CYBERIO.Invoice.Tests
 {
@@ -27,6 +28,30 @@ namespace CYBERIO.Invoice.Tests
             }
             Device = new DeviceHost(new DeviceSettings { DataFolder = phone });
         }
+
+        /// <summary>The first days of today's two-month period and of the one before (the app's invoice list opens on today's).</summary>
+        public static readonly DateTime CurrentPeriod = new DateTime(DateTime.Today.Year, DateTime.Today.Month - 1 + DateTime.Today.Month % 2, 1), PeriodBefore = CurrentPeriod.AddMonths(-2);
+
+        /// <summary>
+        /// A try on the shipped data file with the invoices named dated as given, the prize numbers (AB12345678 has 六獎
+        /// in them) in AB12345678's period: the file's dates are absolute, the jobs count periods from today.
+        /// </summary>
+        public static AppSession WithInvoicesDated(params (string InvNum, DateTime InvDate)[] dates)
+        {
+            var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
+            foreach (var (number, date) in dates) data["Invoices"].Single(i => (string)i["InvNum"] == number)["InvDate"] = date;
+            data["Prizes"][0]["InvoiceYM"] = ServerState.PeriodOf((DateTime)data["Invoices"].Single(i => (string)i["InvNum"] == "AB12345678")["InvDate"]);
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, data.ToString());
+            return new AppSession(path);
+        }
+
+        /// <summary>The shipped invoices as the file has them around 2026/12/14: GH33334444 in today's period, the others on their days in the one before.</summary>
+        public static AppSession InTodaysPeriods() => WithInvoicesDated(("CD87654321", PeriodBefore.AddDays(17)), ("AB12345678", PeriodBefore.AddMonths(1).AddDays(2)),
+            ("EF11112222", PeriodBefore.AddMonths(1).AddDays(20)), ("GH33334444", CurrentPeriod));
+
+        /// <summary>The date of the shipped invoice <paramref name="invNum"/> on the server.</summary>
+        public DateTime DateOf(string invNum) => Server.State.Data.Invoices.Single(i => i.InvNum == invNum).InvDate;
 
         public string Send(string line) => Device.Send(line);
 

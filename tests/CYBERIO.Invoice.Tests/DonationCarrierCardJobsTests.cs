@@ -6,7 +6,7 @@ namespace CYBERIO.Invoice.Tests
         /// <summary>Signed in, the award notice answered, row <paramref name="menuRow"/> of the menu open.</summary>
         static AppSession Open(int menuRow)
         {
-            var s = new AppSession();
+            var s = AppSession.InTodaysPeriods();
             s.SignIn();
             s.Send("answer 1");
             s.Send("menu");
@@ -30,8 +30,8 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("已成功捐贈2張發票", s.Send("answer 1"));
             s.Send("answer 1");
             s.Send("tap 1");
-            Assert.Contains("row 2: 已捐贈 2026-09-18 CD87654*** 統一超商 博愛門市 已捐贈至 家扶基金會", s.Device.Screen);
-            Assert.Contains("row 3: 已捐贈 2026-10-03 AB12345***", s.Device.Screen);
+            Assert.Contains($"row 2: 已捐贈 {s.DateOf("CD87654321"):yyyy-MM-dd} CD87654*** 統一超商 博愛門市 已捐贈至 家扶基金會", s.Device.Screen);
+            Assert.Contains($"row 3: 已捐贈 {s.DateOf("AB12345678"):yyyy-MM-dd} AB12345***", s.Device.Screen);
             s.Send("item 3 2");
             Assert.Contains("[DonateInvoicePage]", s.Tap("捐贈發票"));
         }

@@ -6,7 +6,7 @@ namespace CYBERIO.Invoice.Tests
         /// <summary>Signed in, the award notice answered, the invoice list (發票存摺) open.</summary>
         static AppSession OpenList()
         {
-            var s = new AppSession();
+            var s = AppSession.InTodaysPeriods();
             s.SignIn();
             s.Send("answer 1");
             s.Send("tap 7");
@@ -34,8 +34,8 @@ namespace CYBERIO.Invoice.Tests
             using var s = OpenList();
             Assert.Contains("GH33334444", s.Device.Screen);
             s.Send("tap 1");
-            Assert.Contains("115年09-10月", s.Device.Screen);
-            Assert.Contains("row 1: 2026/10/03 AB12345678", s.Device.Screen);
+            Assert.Contains(AppSession.PeriodBefore.AddMonths(1).DateTimeToYYYMM().YYYMMToChPeriod(), s.Device.Screen);
+            Assert.Contains($"row 1: {s.DateOf("AB12345678"):yyyy/MM/dd} AB12345678", s.Device.Screen);
             Assert.Contains("吐司", s.Send("item 6 1"));
         }
 
@@ -44,14 +44,15 @@ namespace CYBERIO.Invoice.Tests
         {
             using var s = OpenList();
             s.Send("tab 2");
-            const string qr = "EF11112222115102190120000021C0000021C0000000080333992ABCDEFGHIJKLMNOPQRSTUVWX:**********:1:1:1:書籍:1:540";
+            var date = s.DateOf("EF11112222");
+            var qr = $"EF11112222{date.Year - 1911}{date:MMdd}90120000021C0000021C0000000080333992ABCDEFGHIJKLMNOPQRSTUVWX:**********:1:1:1:書籍:1:540";
             Assert.Contains("EF11112222", s.Send("scan " + qr));
             s.Send("answer 1");
             Assert.Contains("此發票已存在", s.Send("scan " + qr));
             s.Send("answer 2");
             Assert.Contains("此 QR Code 不是電子發票", s.Send("scan https://example.com/"));
             s.Send("answer 1");
-            Assert.Contains("115年09-10月", s.Send("tab 1"));
+            Assert.Contains(AppSession.PeriodBefore.AddMonths(1).DateTimeToYYYMM().YYYMMToChPeriod(), s.Send("tab 1"));
             Assert.Contains("EF11112222 雲端發票 誠品書店 信義店 TWD 540", s.Device.Screen);
         }
 

@@ -1,5 +1,4 @@
 using CYBERIO.Invoice.InvoiceServer;
-using Newtonsoft.Json.Linq;
 
 namespace CYBERIO.Invoice.Tests
 {
@@ -17,12 +16,7 @@ namespace CYBERIO.Invoice.Tests
 
         static AppSession Open(DateTime drawn)
         {
-            var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-            data["Prizes"][0]["InvoiceYM"] = ServerState.PeriodOf(drawn);
-            foreach (var invoice in data["Invoices"].Where(i => (string)i["InvNum"] is "AB12345678" or "EF11112222")) invoice["InvDate"] = drawn;
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, data.ToString());
-            var s = new AppSession(path);
+            var s = AppSession.WithInvoicesDated(("AB12345678", drawn), ("EF11112222", drawn));
             s.SignIn();
             s.Send("answer 1");
             return s;
