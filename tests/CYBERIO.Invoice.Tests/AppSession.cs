@@ -79,6 +79,16 @@ namespace CYBERIO.Invoice.Tests
             return Server.State.Users.Single(u => u.User.Mobile == mobile);
         }
 
+        /// <summary>Signed in, the award notice answered, row <paramref name="menuRow"/> of the menu open.</summary>
+        public AppSession OpenMenu(int menuRow)
+        {
+            SignIn();
+            Send("answer 1");
+            Send("menu");
+            Send("item 1 " + menuRow);
+            return this;
+        }
+
         /// <summary>The numbers of the entries on the screen, in order.</summary>
         public List<int> Entries() => Device.Current.Items.Where(i => i.Kind == "entry" || i.Kind == "password").Select(i => i.Number).ToList();
 

@@ -4,15 +4,7 @@ namespace CYBERIO.Invoice.Tests
     public class DonationCarrierCardJobsTests
     {
         /// <summary>Signed in, the award notice answered, row <paramref name="menuRow"/> of the menu open.</summary>
-        static AppSession Open(int menuRow)
-        {
-            var s = AppSession.InTodaysPeriods();
-            s.SignIn();
-            s.Send("answer 1");
-            s.Send("menu");
-            s.Send("item 1 " + menuRow);
-            return s;
-        }
+        static AppSession Open(int menuRow) => AppSession.InTodaysPeriods().OpenMenu(menuRow);
 
         [Fact]
         public void DonatedInvoicesShowAsDonatedAndCannotBeChosenAgain()

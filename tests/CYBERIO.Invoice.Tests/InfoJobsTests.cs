@@ -6,15 +6,7 @@ namespace CYBERIO.Invoice.Tests
     /// <summary>Information and settings: announcements, QA, claim locations, about/terms/introduction, notices, system data.</summary>
     public class InfoJobsTests
     {
-        static AppSession Open(int menuRow)
-        {
-            var s = new AppSession();
-            s.SignIn();
-            s.Send("answer 1");
-            s.Send("menu");
-            s.Send("item 1 " + menuRow);
-            return s;
-        }
+        static AppSession Open(int menuRow) => new AppSession().OpenMenu(menuRow);
 
         [Fact]
         public void AnnouncementsAreSearchedOpenedAndTheirAttachmentLaunched()
