@@ -167,7 +167,7 @@ namespace CYBERIO.Invoice.ViewModel
         }
 
         /// <summary>
-        /// For version-check responses: CODE_APPVERMISS asks to update and opens the store URL (Info).
+        /// For version-check responses: CODE_APPVERMISS asks to update and opens the StoreUrl of the version info in Info.
         /// </summary>
         public async Task<bool> CheckResultAsync(Response r)
         {
