@@ -25,6 +25,15 @@ public partial class GuidePageContentView : ContentView
         get => (ICommand)GetValue(ClickCommandProperty);
         set => SetValue(ClickCommandProperty, value);
     }
+    public static readonly BindableProperty PageIndexProperty =
+            BindableProperty.Create(nameof(PageIndex), typeof(int), typeof(GuidePageContentView));
+
+    /// <summary>The guide page's index (GuideItemViewModel.PageIndex), which the triggers read.</summary>
+    public int PageIndex
+    {
+        get => (int)GetValue(PageIndexProperty);
+        set => SetValue(PageIndexProperty, value);
+    }
     public class TextPaddingChange : Microsoft.Maui.Controls.IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -60,8 +69,8 @@ public partial class GuidePageContentView : ContentView
         img = new Image();
         img.Aspect = Aspect.AspectFit;
 
-        // These triggers bind to PageIndex on this view itself, while OnBindingContextChanged
-        // reads it from the view model. Page 0 has no trigger and relies only on the switch below.
+        // These triggers bind to PageIndex on this view itself, which OnBindingContextChanged
+        // copies from the view model. Page 0 has no trigger and relies only on the switch below.
         var trigger = new DataTrigger(typeof(Image))
         {
             Binding = new Binding("PageIndex", source: this),
@@ -118,6 +127,7 @@ public partial class GuidePageContentView : ContentView
         {
             if (BindingContext is GuideItemViewModel vm)
             {
+                PageIndex = vm.PageIndex;
                 // Indices outside 0 to 3 leave the image source unchanged.
                 switch (vm.PageIndex)
                 {

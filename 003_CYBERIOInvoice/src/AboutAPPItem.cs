@@ -7,6 +7,7 @@ namespace CYBERIO.Invoice
 	{
 		public string AppText { get; set; }
 		public string PngLink { get; set; }
+		public string SysSupport { get; set; }
 		public string ServicePhone { get; set; }
 		public string UrlLink { get; set; }
 		public DateTime? UpdateTime { get; set; }

@@ -119,6 +119,12 @@ namespace CYBERIO.Invoice
 		/// </summary>
 		public virtual PrizeData PrizeData { get; set; }
 
+		private string prizeAmountC;
+		/// <summary>
+		/// 中獎獎金 (UI顯示使用): PrizeHelper 依 PrizeData 的獎金; 本機快取的發票不存 PrizeData, 讀回存下的值
+		/// </summary>
+		public string PrizeAmountC { get => PrizeData != null ? PrizeData.GetPrizeAmountC() : prizeAmountC; set => prizeAmountC = value; }
+
 		/// <summary>
 		/// 中獎金額 (list sorting; 0 for donated invoices)
 		/// </summary>

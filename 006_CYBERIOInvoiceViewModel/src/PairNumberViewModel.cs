@@ -17,6 +17,8 @@ namespace CYBERIO.Invoice.ViewModel
         private bool isGotPrize;
         private bool isReload;
         private string prizeText;
+        private string prizeNumPre;
+        private string prizeNumSuf;
         private List<PrizeInfo> PrizeInfoList { get; set; }
 
         public ChangeMonthViewModel MonthViewModel { get; set; }
@@ -44,6 +46,38 @@ namespace CYBERIO.Invoice.ViewModel
             {
                 this.prizeText = value;
                 RaisePropertyChange("PrizeText");
+            }
+        }
+
+        /// <summary>
+        /// 對中的獎號: 前段
+        /// </summary>
+        public string PrizeNumPre
+        {
+            get
+            {
+                return this.prizeNumPre;
+            }
+            set
+            {
+                this.prizeNumPre = value;
+                RaisePropertyChange("PrizeNumPre");
+            }
+        }
+
+        /// <summary>
+        /// 對中的獎號: 輸入的末碼
+        /// </summary>
+        public string PrizeNumSuf
+        {
+            get
+            {
+                return this.prizeNumSuf;
+            }
+            set
+            {
+                this.prizeNumSuf = value;
+                RaisePropertyChange("PrizeNumSuf");
             }
         }
 
@@ -127,6 +161,9 @@ namespace CYBERIO.Invoice.ViewModel
 
                         if (IsGotPrize)
                         {
+                            var prizeNum = pairAwardResult.PrizeData.PrizeNum.First(n => n.EndsWith(num));
+                            this.PrizeNumPre = prizeNum.Substring(0, prizeNum.Length - num.Length);
+                            this.PrizeNumSuf = num;
                             // The winning numbers are loaded only on a hit, for display beside the
                             // result.
                             var data = new LuckyPrizeNoViewModel();

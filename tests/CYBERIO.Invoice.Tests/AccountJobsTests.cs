@@ -34,7 +34,7 @@ namespace CYBERIO.Invoice.Tests
             ToLogin(s);
             s.Tap("註冊新帳號");
             s.Tap("我已閱讀");
-            Press(s, "同意");
+            Assert.DoesNotContain("[toolbar] barcode", Press(s, "同意"));
             s.Type("(手機號碼)", "0987654321");
             s.Type("(Email)", "a@b.tw");
             s.Type("(驗證碼)", "Pass1234");

@@ -18,7 +18,8 @@ namespace CYBERIO.Invoice.Tests
             var device = session.Device;
 
             Assert.Contains("[GuideCarouselPage]", device.Start());
-            device.Send("item 1 4");
+            Assert.Contains("主動對獎最貼心", device.Send("item 1 2"));
+            Assert.Contains("載具歸戶好便利", device.Send("item 1 4"));
             device.Send("tap " + device.Find("開始使用"));
 
             Assert.Contains("[LoginPage]", device.Screen);

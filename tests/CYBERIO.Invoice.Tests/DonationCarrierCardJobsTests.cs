@@ -79,6 +79,7 @@ namespace CYBERIO.Invoice.Tests
         public void MemberCardsAreAddedOpenedReorderedAndDeleted()
         {
             using var s = Open(6);
+            s.Server.State.Users.Single().LoveCodes.Add("25885");
             s.Tap("新增會員卡");
             s.Send("item 4 2");
             s.Send("scan 2900012345678");
@@ -95,6 +96,8 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("row 2: 家樂福好康卡", s.Send("answer 2"));
             Assert.Contains("[widget] 全聯福利卡 | 家樂福好康卡", s.Device.Log);
             Assert.Contains("[barcode] 2900012345678", s.Send("item 1 1 1"));
+            Assert.Contains("[label] 伊甸基金會", s.Tap("捐贈碼"));
+            Assert.Contains("[barcode] 25885", s.Device.Screen);
             s.Send("back");
             s.Send("move 1 2 1");
             s.Send("menu");

@@ -64,6 +64,7 @@ namespace CYBERIO.Invoice.Tests
             using var s = Open(9);
             var about = s.Send("tap " + (s.Device.Find("關於本App") + 1));
             Assert.Contains("0800-000-000", about);
+            Assert.Contains("Android 8.0 以上", about);
             Assert.Contains("1.0.1", about);
             s.Send("back");
             Assert.Contains("使用本 APP 即表示您同意本服務條款。", s.Send("tap " + (s.Device.Find("服務條款與隱私權政策") + 1)));

@@ -47,6 +47,7 @@ namespace CYBERIO.Invoice.Tests
             void Check(string digits) { for (var i = 0; i < 3; i++) s.Send($"type {s.Entries()[i]} {digits[i]}"); }
             Check("520");
             Assert.Contains("末三碼與特別獎相同", s.Device.Screen);
+            Assert.Matches(@"\[label\] 91734\n\d+\. \[label\] 520\n", s.Device.Screen);
             Check("111");
             Assert.Contains("很可惜，沒有中獎", s.Device.Screen);
         }
@@ -59,7 +60,7 @@ namespace CYBERIO.Invoice.Tests
             (user.Id, user.IdType, user.BankId, user.BankName, user.BankAccount) = ("A123456789", "1", "2", "中華郵政", "00012345678901");
             s.Send("menu");
             s.Send("item 1 4");
-            Assert.Contains("AB12345678", s.Device.Screen);
+            Assert.Contains("2百 " + Claimable.ToString("yyyy/MM/dd") + " AB12345678 全聯福利中心 中正店 六獎2百", s.Device.Screen);
             s.Send("item 2 " + (s.Device.Screen.Split('\n').Where(l => l.Contains("row ")).ToList().FindIndex(l => l.Contains("AB12345678")) + 1));
             s.Send("type 0 Abc12345");
             s.Send("answer 1");
