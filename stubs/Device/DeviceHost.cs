@@ -25,6 +25,8 @@ namespace CYBERIO.Invoice.Device
 		/// <summary>The screen as text after the last line.</summary>
 		public string Screen => Current?.Text;
 		public bool Quit { get; private set; }
+		/// <summary>The app's callback while its NFC reader is on (IDeviceService.StartNFCReader until StopNFCReader).</summary>
+		public Action<bool, string> CardReader { get; set; }
 
 		public DeviceHost(DeviceSettings settings = null, Action<string> output = null)
 		{
@@ -165,6 +167,10 @@ namespace CYBERIO.Invoice.Device
 					var scanner = Current.Items.FirstOrDefault(i => i.Kind == "scanner") ?? throw new ArgumentException("no scanner on the screen");
 					Touch.Scan(scanner.Element, line.Substring(5).Split(" || "));
 					break;
+				case "nfc":
+					// A card held to the phone: the reader hands its number to the app, as the phone's NFC reader does.
+					(CardReader ?? throw new ArgumentException("the NFC reader is off")).Invoke(true, line.Substring(4));
+					break;
 				case "back":
 					if (Current.Flyout is { IsPresented: true } shown) shown.IsPresented = false;
 					else if (!((IWindow)Window).BackButtonClicked()) Print("[device] back leaves the app");
@@ -177,7 +183,7 @@ namespace CYBERIO.Invoice.Device
 					dialog.Answer.TrySetResult(int.Parse(parts[1]));
 					break;
 				case "quit": Quit = true; break;
-				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], move N FROM TO, tab I, scan TEXT, back, menu, answer I, quit)");
+				default: throw new ArgumentException("unknown: " + parts[0] + " (tap N, type N TEXT, pick N I, toggle N, item N I [K], move N FROM TO, tab I, scan TEXT, nfc TEXT, back, menu, answer I, quit)");
 			}
 		}
 	}

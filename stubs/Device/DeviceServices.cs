@@ -74,8 +74,13 @@ namespace CYBERIO.Invoice.Device
 		public string GetPushId() => "device-push-" + GetDeviceID().Result;
 		public void SubscribePush(string topic) { }
 		public void UnSubscribePush(string topic) { }
-		public NFCStatus StartNFCReader(CardTypes cardType, Action<bool, string> readerResult) => NFCStatus.UnSupport;
-		public void StopNFCReader() { }
+		// The NFC reader stays on for the app's callback until it is stopped; `nfc TEXT` reads a card (DeviceHost).
+		public NFCStatus StartNFCReader(CardTypes cardType, Action<bool, string> readerResult)
+		{
+			_host.CardReader = readerResult;
+			return NFCStatus.Sucess;
+		}
+		public void StopNFCReader() => _host.CardReader = null;
 		public string GetOSVersion() => "14";
 		public string GetDeviceModel() => "Device stand-in";
 		public string GetOS() => "Android";
