@@ -28,6 +28,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public List<Banner> Banners { get; set; } = new();
 		public List<MemberCard> Stores { get; set; } = new();
 		public List<MembershipCard> MembershipCards { get; set; } = new();
+		/// <summary>Carrier cards (悠遊卡, 一卡通) with the verify code their issuer gives the holder, for a card typed in.</summary>
+		public List<SendCarrierReq> Cards { get; set; } = new();
 		public Dictionary<string, string> Parameters { get; set; } = new();
 		public TermsItem Terms { get; set; }
 		public AboutAPPItem About { get; set; }
@@ -244,7 +246,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 
 		public Response SendCarrierAggregate(UserRecord user, SendCarrierReq req)
 		{
-			if (!user.CardCodes.TryGetValue(req.CarrierType + req.CarrierId2, out var code) || code != req.VerifyCode) return Fail(ReturnCodes.CODE_NOTMATCH, "載具驗證碼錯誤");
+			var issued = Data.Cards.Any(c => c.CarrierType == req.CarrierType && c.CarrierId2 == req.CarrierId2 && c.VerifyCode == req.VerifyCode);
+			if (!issued && (!user.CardCodes.TryGetValue(req.CarrierType + req.CarrierId2, out var code) || code != req.VerifyCode)) return Fail(ReturnCodes.CODE_NOTMATCH, "載具驗證碼錯誤");
 			user.CardCodes.Remove(req.CarrierType + req.CarrierId2);
 			return AddCarrier(user, req.CarrierType, req.CarrierId2, req.CarrierName);
 		}
