@@ -1,3 +1,5 @@
+using CYBERIO.Invoice.ViewModel;
+
 namespace CYBERIO.Invoice.Tests
 {
     /// <summary>Issue 12: donation, favourite charity, carriers and member cards, on the stand-in device.</summary>
@@ -67,12 +69,35 @@ namespace CYBERIO.Invoice.Tests
             s.Tap("選擇銀行");
             s.Send("item 4 1");
             Assert.Contains("row 2: 我的信用卡 12345678", s.Tap("確認"));
-            s.Send("item 1 1");
-            s.Type("我的電商", "網購用");
-            Assert.Contains("row 1: 網購用 me@shop.tw", s.Tap("確認"));
-            s.Send("tap " + s.Device.Current.Items.Single(i => i.Kind == "row 2 menu").Number);
-            Assert.DoesNotContain("12345678", s.Send("answer 1"));
-            Assert.Equal("網購用", s.Server.State.Users.Single().Carriers.Single().CarrierName);
+            s.Tap("新增載具");
+            s.Send("pick 1 2");
+            Assert.Contains("請將卡片靠近手機背面進行感應", s.Tap("讀取卡片"));
+            s.Send("nfc 0412345678");
+            Assert.Contains("row 3: 我的icash 0412345678", s.Tap("確認"));
+            s.Tap("新增載具");
+            s.Send("pick 1 1");
+            s.Type("載具號碼", "1234567890");
+            s.Type("驗證碼", "5566");
+            Assert.Contains("row 4: 我的悠遊卡 1234567890", s.Tap("確認"));
+            s.Send("item 1 3");
+            s.Type("我的icash", "上班用");
+            Assert.Contains("row 3: 上班用 0412345678", s.Tap("確認"));
+            s.Send("tap " + s.Device.Current.Items.Single(i => i.Kind == "row 3 menu").Number);
+            Assert.DoesNotContain("0412345678", s.Send("answer 1"));
+            Assert.Equal(new[] { "我的電商", "我的信用卡", "我的悠遊卡" }, s.Server.State.Users.Single().Carriers.Select(c => c.CarrierName));
+        }
+
+        [Fact]
+        public void MemberCarrierOpensTheChosenShopsRegistration()
+        {
+            using var s = Open(7);
+            s.Tap("新增載具");
+            s.Send("pick 1 6");
+            s.Tap("選擇店家");
+            s.Send("item 4 1");
+            Assert.Contains("[entry] 全聯福利中心", s.Device.Screen);
+            Assert.Contains("[MembershipCardRegWebViewPage]", s.Tap("確認"));
+            Assert.Contains("card_ban=22555003", ((MembershipCardRegWebViewViewModel)s.Device.Current.Page.BindingContext).HtmlSource);
         }
 
         [Fact]
