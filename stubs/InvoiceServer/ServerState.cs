@@ -59,27 +59,38 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public List<CardItem> Carriers { get; set; } = new();
 		public List<GetAwardLogResp> Claims { get; set; } = new();
 		[JsonIgnore] public Dictionary<string, string> CardCodes { get; } = new();
-		[JsonIgnore] public Dictionary<string, string> Images { get; } = new();
+		public Dictionary<string, string> Images { get; } = new();
 	}
 
 	public class ServerState
 	{
 		private const string BarcodeChars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ.+-";
 		private readonly Dictionary<string, string> pendingOtp = new();
+		private string saved;
 
 		public ServerState(ServerData data)
 		{
 			Data = data;
-			Users = data.Users ?? new();
+			Users = data.Users ??= new();
 		}
 
 		public ServerData Data { get; }
 		public List<UserRecord> Users { get; }
 		public string BaseUrl { get; set; }
+		/// <summary>The file the state is kept in between starts (a data file as it stands now); none: nothing is kept.</summary>
+		public string StatePath { get; set; }
 		/// <summary>The last code "sent by SMS" to each mobile (also printed on the console).</summary>
 		public Dictionary<string, string> SentCodes { get; } = new();
 		/// <summary>For tests: lets the prize periods be computed for another day.</summary>
 		public Func<DateTime> Now { get; set; } = () => DateTime.Now;
+
+		/// <summary>Writes the state to StatePath when it changed since it was last written.</summary>
+		public void Save()
+		{
+			if (StatePath == null) return;
+			string json = JsonConvert.SerializeObject(Data, Formatting.Indented);
+			if (json != saved) File.WriteAllText(StatePath, saved = json);
+		}
 
 		public Response<T> Ok<T>(T result, string message = null) => new Response<T>(result, ReturnCodes.CODE_SUCCESS, message);
 		public static Response Fail(string code, string message) => new Response { ReturnCode = code, Message = message };

@@ -7,26 +7,29 @@ using Newtonsoft.Json.Linq;
 namespace CYBERIO.Invoice.Tests
 {
     /// <summary>
-    /// One try of the app as a user has it: the server stand-in on a loopback port, a new phone (its own database file
-    /// and preferences) and the app started on the stand-in device.
+    /// One try of the app as a user has it: the server stand-in on a loopback port (its state kept in statePath when
+    /// given), a new phone (its own database file and preferences; or the given one, started again) and the app
+    /// started on the stand-in device.
     /// </summary>
     public sealed class AppSession : IDisposable
     {
         public InvoiceServerHost Server { get; }
         public DeviceHost Device { get; }
+        /// <summary>The phone's storage folder.</summary>
+        public string Phone { get; }
 
-        public AppSession(string dataPath = null)
+        public AppSession(string dataPath = null, string statePath = null, string phone = null)
         {
-            var phone = Directory.CreateTempSubdirectory("phone").FullName;
-            Server = InvoiceServer.Program.Start(0, dataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
+            Phone = phone ?? Directory.CreateTempSubdirectory("phone").FullName;
+            Server = InvoiceServer.Program.Start(0, dataPath ?? Path.Combine(AppContext.BaseDirectory, "data.json"), statePath);
             Environment.SetEnvironmentVariable("CYBERIO_API_URL", Server.Url);
-            Environment.SetEnvironmentVariable("CYBERIO_DB_PATH", Path.Combine(phone, "invoice.db3"));
+            Environment.SetEnvironmentVariable("CYBERIO_DB_PATH", Path.Combine(Phone, "invoice.db3"));
             // ServiceContext keeps the services of the first app in the process; each try's app gets its own.
             foreach (var field in typeof(ServiceContext).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             {
                 field.SetValue(null, null);
             }
-            Device = new DeviceHost(new DeviceSettings { DataFolder = phone });
+            Device = new DeviceHost(new DeviceSettings { DataFolder = Phone });
         }
 
         /// <summary>The first days of today's two-month period and of the one before (the app's invoice list opens on today's).</summary>

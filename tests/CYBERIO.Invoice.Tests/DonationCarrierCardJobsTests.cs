@@ -45,7 +45,8 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void CarriersAreAddedRenamedAndReleased()
         {
-            using var s = Open(7);
+            var state = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using var s = new AppSession(statePath: state).OpenMenu(7);
             s.Tap("新增載具");
             s.Send("pick 1 5");
             s.Tap("申請");
@@ -73,6 +74,12 @@ namespace CYBERIO.Invoice.Tests
             s.Send("tap " + s.Device.Current.Items.Single(i => i.Kind == "row 2 menu").Number);
             Assert.DoesNotContain("12345678", s.Send("answer 1"));
             Assert.Equal("網購用", s.Server.State.Users.Single().Carriers.Single().CarrierName);
+            // Started again, the phone as it was and the server from its state: still signed in, the carrier kept.
+            using var again = new AppSession(statePath: state, phone: s.Phone);
+            again.Device.Start();
+            again.Send("answer 1");
+            again.Send("menu");
+            Assert.Contains("row 1: 網購用 me@shop.tw", again.Send("item 1 7"));
         }
 
         [Fact]
