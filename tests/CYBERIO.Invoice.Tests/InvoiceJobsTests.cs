@@ -23,6 +23,9 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("[barcode] " + user.User.MobileBarcode, s.Device.Screen);
             Assert.Contains(user.User.MobileBarcode, s.Tap("手機條碼：").Split("---- dialog")[1]);
             s.Send("answer 1");
+            Assert.Contains("13. [carousel] page 2 of 2", s.Send("item 13 2"));
+            s.Send("tap 14");
+            Assert.Contains("[launcher] " + s.Server.State.Data.Banners[1].UrlLink, s.Device.Log);
             s.Send("tap 7");
             Assert.Contains("[MyBarCodeCarouselPage]", s.Tap("barcode"));
             Assert.Contains("[barcode] " + user.User.MobileBarcode, s.Device.Screen);
