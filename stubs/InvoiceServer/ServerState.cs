@@ -26,6 +26,8 @@ namespace CYBERIO.Invoice.InvoiceServer
 		public List<SysCodeText> SysCodeTexts { get; set; } = new();
 		public List<NotifyItem> Notices { get; set; } = new();
 		public List<Banner> Banners { get; set; } = new();
+		/// <summary>The carriers' type names by CarrierType.</summary>
+		public Dictionary<string, string> CarrierTypes { get; set; } = new();
 		public List<MemberCard> Stores { get; set; } = new();
 		public List<MembershipCard> MembershipCards { get; set; } = new();
 		public Dictionary<string, string> Parameters { get; set; } = new();
@@ -269,7 +271,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 		private Response AddCarrier(UserRecord user, string type, string id, string name)
 		{
 			if (user.Carriers.Any(c => c.CarrierType == type && c.CarrierId2 == id)) return Fail(ReturnCodes.CODE_FAILURE, "此載具已歸戶");
-			user.Carriers.Add(new CardItem { CarrierType = type, CarrierTypeName = type == "EJ0110" ? "信用卡" : type, CarrierId2 = id, CarrierName = name });
+			user.Carriers.Add(new CardItem { CarrierType = type, CarrierTypeName = Data.CarrierTypes.GetValueOrDefault(type, type), CarrierId2 = id, CarrierName = name });
 			return Ok();
 		}
 

@@ -68,7 +68,7 @@ namespace CYBERIO.Invoice.Tests
             s.Tap("選擇銀行");
             s.Send("item 4 1");
             Assert.Contains("row 2: 我的信用卡 12345678", s.Tap("確認"));
-            s.Send("item 1 1");
+            Assert.Contains("[label] 電商載具", s.Send("item 1 1"));
             s.Type("我的電商", "網購用");
             Assert.Contains("row 1: 網購用 me@shop.tw", s.Tap("確認"));
             s.Send("tap " + s.Device.Current.Items.Single(i => i.Kind == "row 2 menu").Number);
