@@ -47,7 +47,8 @@ namespace CYBERIO.Invoice.Tests
         [Fact]
         public void CarriersAreAddedRenamedAndReleased()
         {
-            using var s = Open(7);
+            var state = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using var s = new AppSession(statePath: state).OpenMenu(7);
             s.Tap("新增載具");
             s.Send("pick 1 5");
             s.Tap("申請");
@@ -79,12 +80,18 @@ namespace CYBERIO.Invoice.Tests
             s.Type("載具號碼", "1234567890");
             s.Type("驗證碼", "5566");
             Assert.Contains("row 4: 我的悠遊卡 1234567890", s.Tap("確認"));
-            s.Send("item 1 3");
+            Assert.Contains("[label] icash", s.Send("item 1 3"));
             s.Type("我的icash", "上班用");
             Assert.Contains("row 3: 上班用 0412345678", s.Tap("確認"));
             s.Send("tap " + s.Device.Current.Items.Single(i => i.Kind == "row 3 menu").Number);
             Assert.DoesNotContain("0412345678", s.Send("answer 1"));
             Assert.Equal(new[] { "我的電商", "我的信用卡", "我的悠遊卡" }, s.Server.State.Users.Single().Carriers.Select(c => c.CarrierName));
+            // Started again, the phone as it was and the server from its state: still signed in, the carriers kept.
+            using var again = new AppSession(statePath: state, phone: s.Phone);
+            again.Device.Start();
+            again.Send("answer 1");
+            again.Send("menu");
+            Assert.Contains("row 3: 我的悠遊卡 1234567890", again.Send("item 1 7"));
         }
 
         [Fact]
