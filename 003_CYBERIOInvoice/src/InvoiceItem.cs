@@ -125,10 +125,11 @@ namespace CYBERIO.Invoice
 		/// </summary>
 		public string PrizeAmountC { get => PrizeData != null ? PrizeData.GetPrizeAmountC() : prizeAmountC; set => prizeAmountC = value; }
 
+		private int prizeAmount;
 		/// <summary>
-		/// 中獎金額 (list sorting; 0 for donated invoices)
+		/// 中獎金額 (list sorting): PrizeData 的獎金; 本機快取的發票不存 PrizeData, 讀回存下的值
 		/// </summary>
-		public int PrizeAmount { get; set; }
+		public int PrizeAmount { get => PrizeData != null ? PrizeData.PrizeAmount : prizeAmount; set => prizeAmount = value; }
 
 		/// <summary>
 		/// 隨機碼

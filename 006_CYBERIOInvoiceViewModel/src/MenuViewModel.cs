@@ -209,11 +209,12 @@ namespace CYBERIO.Invoice.ViewModel
 
             SetAboutApp();
 
-            // Another view model can send ReloadMenu to refresh the contacts; the task is not
-            // awaited.
+            // Another view model can send ReloadMenu to refresh the contacts (the task is not
+            // awaited) and the user's name and picture in the header.
             WeakReferenceMessenger.Default.Register<BaseViewModel, string>(this, SystemKey.ReloadMenu, (recipient, sender) =>
             {
                 GetAboutApp();
+                RaisePropertyChange(nameof(CurrentUser));
             });
         }
 

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.IO;
 using System.Windows.Input;
@@ -65,6 +66,7 @@ namespace CYBERIO.Invoice.ViewModel
                 {
                     // Updated before UpdateUserInfo, so that call sends the new name and image.
                     UnityContext.UserInfoService.ChangeUserName(NickName, ImgSource);
+                    WeakReferenceMessenger.Default.Send<BaseViewModel, string>(this, SystemKey.ReloadMenu);
                     var updateSuccess = false;
                     using (LoadingScope)
                     {

@@ -226,8 +226,8 @@ namespace CYBERIO.Invoice.Device
 			var item = Add(list, "list", rows.Count + " rows (item " + (Items.Count + 1) + " I)", depth);
 			item.Rows = rows;
 			item.RowViews = new List<View>();
-			if (list is ListView { Header: not null, HeaderTemplate: not null } headed && Realize(headed, headed.HeaderTemplate, headed.Header) is View header)
-				_out.Append(new string(' ', Math.Min(depth + 1, 7) * 2)).Append("header: ").AppendLine(string.Join(" ", Texts(header)));
+			// The list's header and footer (a view, or its template bound to Header/Footer), as MAUI makes them.
+			if (list is ListView { HeaderElement: Element header }) Walk(header, depth + 1);
 			for (var i = 0; i < rows.Count; i++)
 			{
 				var view = Realize(list, template, rows[i]);
@@ -238,6 +238,7 @@ namespace CYBERIO.Invoice.Device
 				if (view?.Parent is Cell { ContextActions.Count: > 0 } cell)
 					foreach (var action in cell.ContextActions) Add(action, "row " + (i + 1) + " menu", action.Text, depth + 2);
 			}
+			if (list is ListView { FooterElement: Element footer }) Walk(footer, depth + 1);
 		}
 
 		/// <summary>The switches inside a row (shown after its texts).</summary>

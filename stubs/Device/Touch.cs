@@ -13,7 +13,12 @@ namespace CYBERIO.Invoice.Device
 
 		public static void Tap(Element element)
 		{
-			for (var target = element; target != null && target is not Page; target = target.Parent)
+			// A finger on a view that a clear button laid later in the same grid cell covers touches that button.
+			if (element is View { Parent: Grid grid } under && grid.Children.OfType<View>().SkipWhile(v => v != under).Skip(1)
+				.LastOrDefault(v => v is Button { Text: null or "", ImageSource: null } && Grid.GetRow(v) == Grid.GetRow(under) && Grid.GetColumn(v) == Grid.GetColumn(under)) is View over)
+				element = over;
+			// A list's own taps are its rows' (item N I); a finger on its header or footer stops at the list.
+			for (var target = element; target != null && target is not Page && target is not ListView; target = target.Parent)
 			{
 				switch (target)
 				{

@@ -93,7 +93,12 @@ namespace CYBERIO.Invoice.Tests
             s.Send("answer 1");
             Assert.Equal("小明", s.Server.State.Users[0].User.UserName);
             Assert.NotNull(UnityContext.UserInfoService.GetCurrentUser().UserImage);
-            Assert.Contains("header: 小明", s.Send("menu"));
+            Assert.Contains("[label] 小明", s.Send("menu"));
+            // The menu's footer: the service line dials, the service's name opens its link.
+            s.Tap("客服專線：" + s.Server.State.Data.About.ServicePhone);
+            s.Tap(s.Server.State.Data.About.AppText);
+            Assert.Contains("[dialer] " + s.Server.State.Data.About.ServicePhone, s.Device.Log);
+            Assert.Contains("[launcher] " + s.Server.State.Data.About.UrlLink, s.Device.Log);
         }
 
         [Fact]

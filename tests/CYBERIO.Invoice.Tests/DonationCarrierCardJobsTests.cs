@@ -49,6 +49,7 @@ namespace CYBERIO.Invoice.Tests
         {
             var state = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             using var s = new AppSession(statePath: state).OpenMenu(7);
+            Assert.Contains($"[label] {s.Server.State.Users.Single().User.MobileBarcode}\n  3. [label]  已歸戶載具", s.Device.Screen);
             s.Tap("新增載具");
             s.Send("pick 1 5");
             s.Tap("申請");

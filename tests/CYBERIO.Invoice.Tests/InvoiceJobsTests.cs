@@ -38,8 +38,9 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("GH33334444", s.Device.Screen);
             s.Send("tap 1");
             Assert.Contains(AppSession.PeriodBefore.AddMonths(1).DateTimeToYYYMM().YYYMMToChPeriod(), s.Device.Screen);
-            Assert.Contains($"row 1: 2百 {s.DateOf("AB12345678"):yyyy/MM/dd} AB12345678", s.Device.Screen);
-            Assert.Contains("吐司", s.Send("item 6 1"));
+            Assert.Contains($"row 1: 1千 {s.DateOf("CD87654321"):yyyy/MM/dd} CD87654321", s.Device.Screen);
+            Assert.Contains($"row 2: 2百 {s.DateOf("AB12345678"):yyyy/MM/dd} AB12345678", s.Device.Screen);
+            Assert.Contains("吐司", s.Send("item 6 2"));
             s.Tap("店家地址");
             Assert.Contains("[launcher] map: 台北市中正區重慶南路一段10號", s.Device.Log);
         }
