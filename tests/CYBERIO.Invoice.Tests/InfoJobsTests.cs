@@ -69,7 +69,10 @@ namespace CYBERIO.Invoice.Tests
             s.Send("back");
             Assert.Contains("使用本 APP 即表示您同意本服務條款。", s.Send("tap " + (s.Device.Find("服務條款與隱私權政策") + 1)));
             s.Send("back");
-            Assert.Contains("3 rows", s.Send("tap " + (s.Device.Find("App功能介紹") + 1)));
+            var introduction = s.Send("tap " + (s.Device.Find("App功能介紹") + 1));
+            Assert.Contains("3 rows", introduction);
+            Assert.Contains("對獎", introduction);
+            Assert.Contains("掃描發票 QR Code 或輸入號碼，開獎後自動對獎", introduction);
         }
 
         [Fact]
