@@ -108,6 +108,10 @@ public class MyInvoiceListService : BaseService
                                         respList.Add(inv);
                                     }
                                 }
+                                else
+                                {
+                                    respList.Add(inv);
+                                }
                             }
                             catch
                             {
@@ -136,6 +140,7 @@ public class MyInvoiceListService : BaseService
         DateTime startDate,endDate;
         try
         {
+            periods = periods.OrderBy(s => s).ToList();
             //財政部的起訖條件於月初查詢時，需要往前查一個月
             startDate = periods.First().YYYMMToDateTime().Value.AddMonths(-1).AddDays(-5);
             // Going forward one month and back one day gives the last day of the last period's
