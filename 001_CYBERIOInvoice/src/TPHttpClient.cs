@@ -54,9 +54,7 @@ namespace CYBERIO.Invoice
 
         private T Post<T>(Func<HttpClient, CancellationToken, Task<HttpResponseMessage>> func, System.Collections.Generic.Dictionary<string, string> headers)
         {
-            HttpClient client = new HttpClient();
-
-            client = new HttpClient(new ClientEncryptHandler());
+            using HttpClient client = new HttpClient(new ClientEncryptHandler());
 
             client.BaseAddress = new Uri(RequestUrl);
 
