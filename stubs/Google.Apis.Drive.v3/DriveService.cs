@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Services;
+using Google.Apis.Upload;
 
 namespace Google.Apis.Drive.v3
 {
@@ -120,16 +121,31 @@ namespace Google.Apis.Drive.v3
                 this.stream = stream;
             }
 
-            public void Upload()
+            public IUploadProgress Upload()
             {
-                body.Id = Guid.NewGuid().ToString("N");
-                var path = files.PathOf(body.Id, body.Parents?.FirstOrDefault());
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                using (var file = System.IO.File.Create(path + ".content"))
+                try
                 {
-                    stream.CopyTo(file);
+                    body.Id = Guid.NewGuid().ToString("N");
+                    var path = files.PathOf(body.Id, body.Parents?.FirstOrDefault());
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    using (var file = System.IO.File.Create(path + ".content"))
+                    {
+                        stream.CopyTo(file);
+                    }
+                    System.IO.File.WriteAllText(path + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(body));
+                    return new Progress { Status = UploadStatus.Completed, BytesSent = stream.Length };
                 }
-                System.IO.File.WriteAllText(path + ".json", Newtonsoft.Json.JsonConvert.SerializeObject(body));
+                catch (Exception e)
+                {
+                    return new Progress { Status = UploadStatus.Failed, Exception = e };
+                }
+            }
+
+            private class Progress : IUploadProgress
+            {
+                public UploadStatus Status { get; set; }
+                public long BytesSent { get; set; }
+                public Exception Exception { get; set; }
             }
         }
     }

@@ -82,7 +82,11 @@ namespace CYBERIO.Invoice.ViewModel
                 using (var stream = new MemoryStream(byteArray))
                 {
                     var uploadRequest = DriveService.Files.Create(body, stream, "text/plain");
-                    uploadRequest.Upload();
+                    var uploadProgress = uploadRequest.Upload();
+                    if (uploadProgress.Status != UploadStatus.Completed)
+                    {
+                        throw uploadProgress.Exception ?? new Exception("Upload failed");
+                    }
                     
                     // The server's backup time is only updated after the upload call has run.
                     var response = await ServiceContext.CommonService.UpdataBackupTime(CurrentUser);
