@@ -65,11 +65,16 @@ namespace CYBERIO.Invoice.App.Droid
                 task?.SetResult(null);
                 task = null;
             });
-            // The dialog is skipped when the activity is finishing. The task then never completes,
-            // and the FindViewById calls below run on a dialog that was never shown.
+            // The dialog is skipped when the activity is finishing. The task then completes at once,
+            // and the FindViewById calls below are not reached.
             if (!Platform.CurrentActivity.IsFinishing)
             {
                 alert.Show();
+            }
+            else
+            {
+                task.SetResult(null);
+                return task.Task;
             }
 
             // Dialog views exist only after Show, so the styling has to come after it. Button1 is
@@ -134,6 +139,11 @@ namespace CYBERIO.Invoice.App.Droid
             if (!Platform.CurrentActivity.IsFinishing)
             {
                 alert.Show();
+            }
+            else
+            {
+                task.SetResult(false);
+                return task.Task;
             }
 
             var messageView = alert.FindViewById<TextView>(Android.Resource.Id.Message);
@@ -211,6 +221,11 @@ namespace CYBERIO.Invoice.App.Droid
             {
                 alert.Show();
             }
+            else
+            {
+                task.SetResult(new LogoutAlertResult() { IsCancel = true });
+                return task.Task;
+            }
 
             var messageView = alert.FindViewById<TextView>(Android.Resource.Id.Message);
             messageView.SetTextSize(Android.Util.ComplexUnitType.Dip, 16);
@@ -282,6 +297,11 @@ namespace CYBERIO.Invoice.App.Droid
             if (!Platform.CurrentActivity.IsFinishing)
             {
                 alert.Show();
+            }
+            else
+            {
+                task.SetResult(new InputAlertResult() { IsCancel = true });
+                return task.Task;
             }
 
 
