@@ -68,7 +68,15 @@ namespace CYBERIO.Invoice.App.Droid
 
                     // The package is written to the public Downloads folder under a fixed name, so
                     // each run overwrites the previous file.
-                    File.WriteAllBytes(path, e.Result);
+                    try
+                    {
+                        File.WriteAllBytes(path, e.Result);
+                    }
+                    catch (Exception)
+                    {
+                        task.TrySetResult(false);
+                        return;
+                    }
 
                     // The file is deleted and rejected unless its package name and full signer set
                     // match the installed app.
