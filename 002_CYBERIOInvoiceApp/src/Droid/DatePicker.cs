@@ -267,7 +267,7 @@ namespace CYBERIO.Invoice.App.Droid
             mMonthSpinner.SetOnValueChangedListener(onChangeListener);
             mMonthSpinnerInput = NumberPickers.FindEditText(mMonthSpinner);
 
-            mYearSpinner = (NumberPicker)inflater.Inflate(2131427451, mPickerContainer, false);
+            mYearSpinner = (NumberPicker)inflater.Inflate(Resource.Layout.number_picker, mPickerContainer, false);
             mYearSpinner.Id = Resource.Id.year;
             mYearSpinner.SetOnLongPressUpdateInterval(100);
             mYearSpinner.SetOnValueChangedListener(onChangeListener);
