@@ -56,7 +56,7 @@ namespace CYBERIO.Invoice.App.Droid
 				// otherwise the flat fill colour set above is kept.
 				if (tpButton.BorderWidth > 0 || tpButton.CornerRadius > 0)
 				{
-					var fillColor = tpButton.FillBackgroundColor;
+					var fillColor = tpButton.FillBackgroundColor ?? KnownColor.Transparent;
 					// Radius and stroke are given in device-independent units and scaled to
 					// pixels, so a radius of 8 at density 2.0 becomes 16 px.
 					var density = Context.Resources.DisplayMetrics.Density;
