@@ -30,11 +30,11 @@ namespace CYBERIO.Invoice.App.Droid.Renderers
                 // elements with one line break instead of two.
                 if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
                 {  // Nougat +
-                    htmlSpan = Android.Text.Html.FromHtml(Element.Text, FromHtmlOptions.ModeCompact);
+                    htmlSpan = Android.Text.Html.FromHtml(Element.Text ?? string.Empty, FromHtmlOptions.ModeCompact);
                 }
                 else
                 {  // deprecated
-                    htmlSpan = Android.Text.Html.FromHtml(Element.Text);
+                    htmlSpan = Android.Text.Html.FromHtml(Element.Text ?? string.Empty);
                 }
                 Control.TextFormatted = htmlSpan;
                 // Text size is applied only here. Later property changes only re-parse the text.
