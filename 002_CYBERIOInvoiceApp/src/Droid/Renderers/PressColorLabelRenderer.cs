@@ -8,7 +8,7 @@ using System;
 using System.Linq;
 using Font = Microsoft.Maui.Font;
 
-[assembly: ExportRenderer(typeof(Label), typeof(PressColorLabelRenderer))]
+[assembly: ExportRenderer(typeof(PressColorLabel), typeof(PressColorLabelRenderer))]
 namespace CYBERIO.Invoice.App.Droid.Renderers
 {
     /// <summary>
