@@ -46,9 +46,17 @@ namespace CYBERIO.Invoice.App.Droid.Renderers
 
                     this.Touch += new EventHandler<View.TouchEventArgs>((object sender, View.TouchEventArgs arg) =>
                     {
-                        // Every touch is consumed, so lifting the finger is the only thing that
-                        // acts.
+                        // Every touch is consumed, so the pressed state is set here and lifting
+                        // the finger is the only thing that runs the command.
                         arg.Handled = true;
+                        if (arg.Event.Action == MotionEventActions.Down)
+                        {
+                            this.Pressed = true;
+                        }
+                        else if (arg.Event.Action == MotionEventActions.Cancel)
+                        {
+                            this.Pressed = false;
+                        }
                         if (arg.Event.Action == MotionEventActions.Up)
                         {
                             // Returns the drawable to its default colour on lift.
