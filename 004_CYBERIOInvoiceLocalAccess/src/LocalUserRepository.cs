@@ -110,12 +110,15 @@ namespace CYBERIO.Invoice.LocalAccess
                 this.CheckTable<MemberCard>();
                 this.CheckTable<DBApiRequestLog>();
                 // 完全刪除資料
-                this.Execute("DELETE FROM  InvoiceItem WHERE MobileBarcode=?", info.MobileBarcode);
-                this.Execute("DELETE FROM  InvoiceDetail WHERE MobileBarcode=?", info.MobileBarcode);
-                this.Execute("DELETE FROM  DBInvoiceImage WHERE MobileBarcode=?", info.MobileBarcode);
-                this.Execute("DELETE FROM  DBTempUser WHERE MobileBarcode=?", info.MobileBarcode);
-                this.Execute("DELETE FROM  MemberCard WHERE MobileBarcode=?", info.MobileBarcode);
-                this.Execute("DELETE FROM  DBApiRequestLog WHERE MobileBarcode=?", info.MobileBarcode);
+                if (info != null)
+                {
+                    this.Execute("DELETE FROM  InvoiceItem WHERE MobileBarcode=?", info.MobileBarcode);
+                    this.Execute("DELETE FROM  InvoiceDetail WHERE MobileBarcode=?", info.MobileBarcode);
+                    this.Execute("DELETE FROM  DBInvoiceImage WHERE MobileBarcode=?", info.MobileBarcode);
+                    this.Execute("DELETE FROM  DBTempUser WHERE MobileBarcode=?", info.MobileBarcode);
+                    this.Execute("DELETE FROM  MemberCard WHERE MobileBarcode=?", info.MobileBarcode);
+                    this.Execute("DELETE FROM  DBApiRequestLog WHERE MobileBarcode=?", info.MobileBarcode);
+                }
             }
             else
             {
