@@ -38,7 +38,7 @@ namespace CYBERIO.Invoice.ViewModel
         { 
             // Throws if AboutItem has not loaded yet.
             this.OnCall = new DelayCommand(async obj => await Launcher.TryOpenAsync(new Uri("tel:" + AboutItem.ServicePhone)));
-            this.OpenUrl = new DelayCommand(async obj => await Launcher.TryOpenAsync(new Uri("url:" + AboutItem.UrlLink)));
+            this.OpenUrl = new DelayCommand(async obj => await Launcher.TryOpenAsync(new Uri(AboutItem.UrlLink)));
         }
 
         public override void OnAppearing()
