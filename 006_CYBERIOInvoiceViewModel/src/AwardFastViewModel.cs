@@ -289,6 +289,14 @@ namespace CYBERIO.Invoice.ViewModel
                             await CheckData(qrcodeData, leftQrcodeImage);
                         }
                     }
+                    else
+                    {
+                        KeepAnalyzing();
+                    }
+                }
+                else
+                {
+                    KeepAnalyzing();
                 }
             });
         }
