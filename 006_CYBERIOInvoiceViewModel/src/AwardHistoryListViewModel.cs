@@ -213,7 +213,7 @@ namespace CYBERIO.Invoice.ViewModel
             foreach (var periodAndNumber in upLoadInvList)
             {
                 var response = await ServiceContext.InvoiceService.GetInvoiceImage(periodAndNumber.InvPeriod,
-                                                   periodAndNumber.InvNum,
+                                                   periodAndNumber.InvNum.ReplaceDash(),
                                                    CurrentUser);
                 if (response.Result != null && response.Result.Count() != 0)
                 {
