@@ -119,9 +119,9 @@ namespace CYBERIO.Invoice.ViewModel
                         await MessageService.Alert(string.Empty, Wordings.InvAwardStatus10, Wordings.Confirm);
                         break;
                     case "11":
-                        // Null until GetData has fetched statuses; the lookup then needs that list
-                        // to be loaded.
-                        var info = getAwardInvStatusResps.FirstOrDefault(x => x.InvNum == item.InvNum);
+                        // Null until GetData has fetched statuses; the lookup then finds no
+                        // info.
+                        var info = getAwardInvStatusResps?.FirstOrDefault(x => x.InvNum == item.InvNum);
                         await MessageService.Alert(string.Empty, info?.InvInfo, Wordings.Confirm);
                         break;
                 }
