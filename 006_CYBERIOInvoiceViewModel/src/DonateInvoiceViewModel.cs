@@ -36,6 +36,7 @@ namespace CYBERIO.Invoice.ViewModel
         /// go back one period at most.
         /// </summary>
         private int changePage;
+        private int loadVersion;
         public ChangeMonthViewModel MonthViewModel { get; set; }
 
         public System.Windows.Input.ICommand OnDonate { set; get; }
@@ -117,11 +118,12 @@ namespace CYBERIO.Invoice.ViewModel
             GetCurrentData();
         }
         /// <summary>
-        /// async void, so overlapping period changes can finish out of order. An exception here is
-        /// not observed by the caller.
+        /// async void, so overlapping period changes can finish out of order; only the latest load
+        /// sets the list. An exception here is not observed by the caller.
         /// </summary>
         private async void GetCurrentData()
         {
+            var version = ++loadVersion;
             using (LoadingScope)
             {
                 var CurrentMonth = new List<string>() { MonthViewModel.CurrentValue };
@@ -161,6 +163,10 @@ namespace CYBERIO.Invoice.ViewModel
                     // dropped.
                     var sortData = temp.Where(x => x != null && x.InvPeriod == MonthViewModel.CurrentValue && x.DonateStatus == "0").OrderBy(x => x.InvDate).ToList();
                     sortData.AddRange(temp.Where(x => x != null && x.InvPeriod == MonthViewModel.CurrentValue && x.DonateStatus == "1").OrderBy(x => x.InvDate).ToList());
+                    if (version != loadVersion)
+                    {
+                        return;
+                    }
                     InvoiceList = sortData;
                 }
             }
