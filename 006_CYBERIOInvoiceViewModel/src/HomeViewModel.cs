@@ -287,13 +287,16 @@ namespace CYBERIO.Invoice.ViewModel
                             {
 
                                 // A count of one means only the user's barcode is loaded, so
-                                // donation data is fetched before moving to the second slide.
+                                // donation data is fetched and the carousel stays on the first slide.
                                 if (barCodeData.Count == 1)
                                 {
                                     GetConnectionData(arg);
+                                    CurrentIndex = 0;
                                 }
-
-                                CurrentIndex = 1;
+                                else
+                                {
+                                    CurrentIndex = 1;
+                                }
                             }
                         }
                         else
