@@ -120,8 +120,6 @@ namespace CYBERIO.Invoice.ViewModel
             var result = await ServiceContext.UserService.GetStoreList(CurrentUser.MobileBarcode);
             if (CheckResult(result) && result.Result != null)
             {
-                List<MemberCard> cardList = new List<MemberCard>();
-
                 foreach (var l in result.Result)
                 {
                     // Only links containing "http" are checked; unreachable ones fall back to the
@@ -130,15 +128,15 @@ namespace CYBERIO.Invoice.ViewModel
                     {
                         l.StorePngLink = "membership.png";
                     }
-                    cardList.Add(l);
                 }
-                // 自訂控制小工具 Model
-                UnityContext.DeviceService.SetMemberShipCardWidget(cardList);
-                // SORT is ordered as a string, so "10" comes before "2".
+                // SORT is ordered by its numeric value; non-numeric values go last.
                 MyStoreList = new ObservableListCollection<MemberCardItemViewModel>(
-                    result.Result.OrderBy(x => x.SORT)
+                    result.Result.OrderBy(x => int.TryParse(x.SORT, out var n) ? n : int.MaxValue)
+                                 .ThenBy(x => x.SORT)
                                  .Select(x => new MemberCardItemViewModel(x))
                                  .ToList());
+                // 自訂控制小工具 Model
+                UnityContext.DeviceService.SetMemberShipCardWidget(MyStoreList.Select(x => x.MemberCard).ToList());
 
                 // A new handler is attached to each new collection, so handlers do not pile up on
                 // one list.
@@ -153,9 +151,8 @@ namespace CYBERIO.Invoice.ViewModel
                         await ServiceContext.UserService.UpdateMemberCard(MyStoreList[i].MemberCard);
 
                     }
-                    // cardList still holds the load-time order, so the widget is not given the new
-                    // order here.
-                    UnityContext.DeviceService.SetMemberShipCardWidget(cardList);
+                    // The widget is given the cards in their current order.
+                    UnityContext.DeviceService.SetMemberShipCardWidget(MyStoreList.Select(x => x.MemberCard).ToList());
                   
                 };
                 

@@ -133,9 +133,11 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("[barcode] 25885", s.Device.Screen);
             s.Send("back");
             s.Send("move 1 2 1");
+            Assert.Equal("[widget] 家樂福好康卡 | 全聯福利卡", s.Device.Log.Last(l => l.StartsWith("[widget]")));
             s.Send("menu");
             s.Send("item 1 6");
             Assert.Contains("row 1: 家樂福好康卡", s.Device.Screen);
+            Assert.Equal("[widget] 家樂福好康卡 | 全聯福利卡", s.Device.Log.Last(l => l.StartsWith("[widget]")));
             s.Send("item 1 2 2");
             Assert.DoesNotContain("全聯福利卡", s.Send("answer 1"));
             s.Tap("新增會員卡");
