@@ -83,8 +83,8 @@ namespace CYBERIO.Invoice.ViewModel
 
             });
 
-            // Only two moves are taken: to index 0 from anywhere, or from 0 to 1. Any other
-            // requested index leaves the position unchanged.
+            // Only two moves are taken: to index 0 from anywhere, or from 0 to 1 when a second item
+            // exists. Any other requested index leaves the position unchanged.
             OnChangeCarousel = new DelayCommand((arg) =>
             {
                 var newIndex = Convert.ToInt16(arg);
@@ -94,7 +94,7 @@ namespace CYBERIO.Invoice.ViewModel
                     {
                         CurrentIndex = 0;
                     }
-                    else if (newIndex == 1 && CurrentIndex == 0)
+                    else if (newIndex == 1 && CurrentIndex == 0 && BarCodeData != null && BarCodeData.Count > 1)
                     {
                         CurrentIndex++;
                     }
