@@ -101,6 +101,7 @@ namespace CYBERIO.Invoice.ViewModel
             MonthViewModel = ChangeMonthViewModel.CreateByMyInvoiceDate();
             OnSortChange = new DelayCommand(() =>
             {
+                if (List == null) return;
                 SetList(List.ToList(), SortIndex);
             });
 
@@ -454,11 +455,11 @@ namespace CYBERIO.Invoice.ViewModel
 
             //對獎
             List<InvoiceItem> invList = new List<InvoiceItem>();
-            if (pairPaperInvPrize && paperInvs != null && paperInvs.Any())
+            if (pairPaperInvPrize && paperInvs != null && paperInvs.Any()
+                && prizeInfos != null && prizeInfos.Any())
             {
-                // This returns without calling SetList, so when paper entries exist but no prize
-                // data is loaded, the displayed list is left as it was.
-                if (prizeInfos == null || !prizeInfos.Any()) return;
+                // Pairing runs only when prize data is loaded. Otherwise the entries are shown
+                // with their stored status.
                 var list = paperInvs.Where(o => o.CarrierStatus != CarrierStatus.Pending)?.ToList();
                     if (list != null)
                     {
@@ -556,31 +557,31 @@ namespace CYBERIO.Invoice.ViewModel
                     break;
             }
             var target = new ObservableCollection<InvoiceItem>();
+            int? minPeriod = null;
             if (prizeInfos != null)
             {
                 // Min over strings compares them as text. Period strings of equal length therefore
                 // sort the same way they would as numbers. If no item has an InvoiceYM, the result
                 // is null, and minPeriod stays null.
                 string minPrizePeriod = prizeInfos.Where(x => x?.InvoiceYM!=null).Min(x => x.InvoiceYM);
-                int? minPeriod;
                 // Convert.ToInt16 only holds values up to 32767. A period string longer than five
                 // digits, or above that limit, throws here.
                 if (!string.IsNullOrEmpty(minPrizePeriod)) { minPeriod = Convert.ToInt16(minPrizePeriod); } else { minPeriod = null; }
-                // Items are copied into target only when prizeInfos is non-null. With no prize
-                // data loaded, the list shown ends up empty.
-                foreach (var i in items)
+            }
+            // Items are always copied into target. The out-of-range marking applies only when
+            // prize data is loaded.
+            foreach (var i in items)
+            {
+                //單張發票中獎期別大於最大獎項獎期時，對獎回來的狀態仍會是OutOfRange，因此統一將超過中獎區間者在這裡顯示成OutOfRange。
+                if (minPeriod != null)
                 {
-                    //單張發票中獎期別大於最大獎項獎期時，對獎回來的狀態仍會是OutOfRange，因此統一將超過中獎區間者在這裡顯示成OutOfRange。
-                    if (minPeriod != null)
+                    var invPeriod = Convert.ToInt16(i.InvPeriod);
+                    if (invPeriod < minPeriod)
                     {
-                        var invPeriod = Convert.ToInt16(i.InvPeriod);
-                        if (invPeriod < minPeriod)
-                        {
-                            i.InvStatus = InvoiceStatus.OutOfRange;
-                        }
+                        i.InvStatus = InvoiceStatus.OutOfRange;
                     }
-                    target.Add(i);
                 }
+                target.Add(i);
             }
             List = target;
 
