@@ -236,9 +236,10 @@ namespace CYBERIO.Invoice.ViewModel
             {
                 // The push subscription is changed only after the server accepted the update,
                 // keeping device and server in step.
+                // The award topic is shared by two switches and is left only when both are off.
                 if (isOn)
                     UnityContext.DeviceService.SubscribePush(pushTopic);
-                else
+                else if (pushTopic != SystemKey.PushTopicAward || !(AwardsToggle || EntryAccToggle))
                     UnityContext.DeviceService.UnSubscribePush(pushTopic);
 
                 // A checked result may still carry a non-"0000" code; its message is shown even
