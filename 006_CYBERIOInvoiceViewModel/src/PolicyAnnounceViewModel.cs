@@ -109,7 +109,7 @@ namespace CYBERIO.Invoice.ViewModel
                     {
                         AttachedItem item = new AttachedItem()
                         {
-                            AttachedTitle = "📄  "+split1[i],
+                            AttachedTitle = "📄  "+(i < split1.Length ? split1[i] : string.Empty),
                             AttachedUrl = split[i]
                         };
                         result.Add(item);
