@@ -177,7 +177,7 @@ namespace CYBERIO.Invoice.ViewModel
                     return;
                 }
 
-                // IsLoading is cleared only on success. A failed call leaves it set.
+                // IsLoading is cleared when the call ends, whether or not it succeeds.
                 IsLoading = true;
                 // ICSeqNum is sent only for index 1, and Birthday only for index 0. Example: index
                 // 2 sends IDType "3" with no serial number.
@@ -225,6 +225,10 @@ namespace CYBERIO.Invoice.ViewModel
                     {
                         await NavigationService.NavigateDetailAsync(nameof(NotifySettingViewModel), null);
                     }
+                }
+                else
+                {
+                    IsLoading = false;
                 }
             });
         }
