@@ -829,7 +829,7 @@ namespace CYBERIO.Invoice
 		/// 開頭檢核
 		/// 是否為財政部發票
 		/// </summary>
-		public bool WeekCheckLeftQRCodeIsInvoice(string val)
+		public bool WeakCheckLeftQRCodeIsInvoice(string val)
 		{
 			// U+FEFF (zero-width no-break space) can be left in scanner output and is stripped
 			// before the length and offset checks.
@@ -854,7 +854,7 @@ namespace CYBERIO.Invoice
 		/// <summary>
 		/// A null input returns null, not a response object, so callers must check for both.
 		/// </summary>
-		public async Task<Response<QRCodeData>> WeekReadLeftQrCodeHeaderString(string val)
+		public async Task<Response<QRCodeData>> WeakReadLeftQrCodeHeaderString(string val)
 		{
 			if (val == null)
 			{
@@ -864,7 +864,7 @@ namespace CYBERIO.Invoice
 			val = val.Replace(encoderLossChar, string.Empty);
 			try
 			{
-				var result = await WeekReadLeftQrCodeHeader(val);
+				var result = await WeakReadLeftQrCodeHeader(val);
 				return CreateSucessResponse(result);
 			}
 			catch (Exception ex)
@@ -878,7 +878,7 @@ namespace CYBERIO.Invoice
 		/// </summary>
 		/// <param name="val"></param>
 		/// <returns></returns>
-		private Task<QRCodeData> WeekReadLeftQrCodeHeader(string val)
+		private Task<QRCodeData> WeakReadLeftQrCodeHeader(string val)
 		{
 			return Task.Run(() =>
 			{
@@ -886,7 +886,7 @@ namespace CYBERIO.Invoice
 				// the fixed offsets index the raw string.
 				string[] values = val.Split(':');
 
-				if (WeekCheckLeftQRCodeIsInvoice(val))
+				if (WeakCheckLeftQRCodeIsInvoice(val))
 				{
 					var result = new QRCodeData();
 

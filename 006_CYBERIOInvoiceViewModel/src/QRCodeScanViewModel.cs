@@ -120,7 +120,7 @@ namespace CYBERIO.Invoice.ViewModel
                 return;
             }
 
-            var parseResp = await ServiceContext.InvoiceService.WeekReadLeftQrCodeHeaderString(qrcodeData);
+            var parseResp = await ServiceContext.InvoiceService.WeakReadLeftQrCodeHeaderString(qrcodeData);
             // Any return code other than "0000", or a null result, counts as an unreadable
             // invoice. The user is alerted and scanning resumes.
             if (parseResp.ReturnCode != "0000" || parseResp.Result == null)

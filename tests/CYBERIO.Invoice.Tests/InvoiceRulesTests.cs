@@ -28,10 +28,10 @@ namespace CYBERIO.Invoice.Tests
             Assert.Equal("11302", qr.Period);
             Assert.Equal("ABCDEFGHIJKLMNOPQRSTUVWX", qr.EncryptionCode);
 
-            Assert.True(service.WeekCheckLeftQRCodeIsInvoice(LeftQr.Substring(0, 21)));
-            var weak = (await service.WeekReadLeftQrCodeHeaderString(LeftQr.Substring(0, 21))).Result;
+            Assert.True(service.WeakCheckLeftQRCodeIsInvoice(LeftQr.Substring(0, 21)));
+            var weak = (await service.WeakReadLeftQrCodeHeaderString(LeftQr.Substring(0, 21))).Result;
             Assert.Equal("1234", weak.Random);
-            Assert.Null((await service.WeekReadLeftQrCodeHeaderString("no invoice at all")).Result);
+            Assert.Null((await service.WeakReadLeftQrCodeHeaderString("no invoice at all")).Result);
         }
 
         static PrizeData Prize(PrizeTypes type, string name, int amount, int digits, params string[] numbers)
