@@ -147,13 +147,13 @@ namespace CYBERIO.Invoice.ViewModel
                     IsLoading = true;
                     // IsLoading is cleared before the result check so the spinner stops even when
                     // the call fails.
-                    var forEgtResp = await ServiceContext.UserService.Forget();
+                    var forgetResp = await ServiceContext.UserService.Forget();
                     IsLoading = false;
-                    if (CheckResult(forEgtResp))
+                    if (CheckResult(forgetResp))
                     {
                         // The response message is used as the link to open; a non-URI message
                         // would make new Uri throw.
-                        await Launcher.TryOpenAsync(new Uri(forEgtResp.Message));
+                        await Launcher.TryOpenAsync(new Uri(forgetResp.Message));
                     }
                 }
             });
