@@ -504,10 +504,10 @@ namespace CYBERIO.Invoice.ViewModel
 					WeakReferenceMessenger.Default.Send("ClosePicker", "ClosePicker");
 					await Task.Delay(500);
 				}
-				await NavigateAsync(new MembershipCardShopListViewModel() { OnSelectedShop = OnSelecedtShop });
+				await NavigateAsync(new MembershipCardShopListViewModel() { OnSelectedShop = OnSelectedShop });
 			});
 
-			OnSelecedtShop = (MembershipCard card) =>
+			OnSelectedShop = (MembershipCard card) =>
 			{
 				this.MembershipCard = card;
 			};
@@ -899,7 +899,7 @@ namespace CYBERIO.Invoice.ViewModel
 		}
 
 		private MembershipCard _membershipCard;
-		private Action<MembershipCard> OnSelecedtShop { get; set; }
+		private Action<MembershipCard> OnSelectedShop { get; set; }
 
 		public ICommand OnMsg { get; set; }
 		public ICommand OnReadCard { get; set; }
@@ -1052,7 +1052,7 @@ namespace CYBERIO.Invoice.ViewModel
 			this.PeriodItem = model.CurrentItem;
 
 			OnCancel = new DelayCommand(() => {
-				CleanDate(model);
+				CleanData(model);
 			});
 
 			OnSubmit = new DelayCommand(async (object obj) =>
@@ -1120,7 +1120,7 @@ namespace CYBERIO.Invoice.ViewModel
 						{
 							// The form is reset and the new item broadcast before navigating back,
 							// so the list can add it without reloading.
-							CleanDate(model);
+							CleanData(model);
 							WeakReferenceMessenger.Default.Send(data, "OnAddMyInvoice");
 							await NavigationService.NavigateAsync(PageKeys.CreateInvoiceBack, null);//回上一頁
 						}
@@ -1137,7 +1137,7 @@ namespace CYBERIO.Invoice.ViewModel
 		/// Resets every field to its starting state, with the period back to the current one and
 		/// the date to today.
 		/// </summary>
-		private void CleanDate(ChangeMonthViewModel model)
+		private void CleanData(ChangeMonthViewModel model)
 		{
 			this.PeriodItem = model.CurrentItem;
 			InvoiceNumEn = string.Empty;
