@@ -405,17 +405,17 @@ namespace CYBERIO.Invoice.LocalAccess
         {
             // Matched by key alone. Every temp row with this InvNumPeriod gets the same donation
             // fields.
-            var insert = Table<DBTempInvoiceItem>().Where(c => c.InvNumPeriod == data.InvNumPeriod).ToList();
+            var tempItems = Table<DBTempInvoiceItem>().Where(c => c.InvNumPeriod == data.InvNumPeriod).ToList();
             try
             {
                 Connection.BeginTransaction();
 
-                foreach (var insertItem in insert)
+                foreach (var tempItem in tempItems)
                 {
-                    insertItem.InvDonatable = data.InvDonatable;
-                    insertItem.DonateMark = data.DonateMark;
-                    insertItem.InvStatus = data.InvStatus;
-                    Update(insertItem);
+                    tempItem.InvDonatable = data.InvDonatable;
+                    tempItem.DonateMark = data.DonateMark;
+                    tempItem.InvStatus = data.InvStatus;
+                    Update(tempItem);
                 }
 
                 Connection.Commit();
