@@ -203,7 +203,7 @@ namespace CYBERIO.Invoice.ViewModel
             }
 
             // Zoom 16, centred on the user.
-            string mapSerVice = $" L.map('map').setView([{MyLocation.Latitude},{MyLocation.Longitude}], 16);";
+            string mapScript = $" L.map('map').setView([{MyLocation.Latitude},{MyLocation.Longitude}], 16);";
 
             string notes = "";
             if (MarkLocations != null)
@@ -244,7 +244,7 @@ namespace CYBERIO.Invoice.ViewModel
                 $(document).ready(
                   function getLocation() {
                     var planes =" + myLocation + @"
-                    var map =" + mapSerVice + @"
+                    var map =" + mapScript + @"
                       mapLink ='<a href=""http://openstreetmap.org"">OpenStreetMap</a>';
                    	L.tileLayer('https://{s}.tile.openstreetmap.org/{z}/{x}/{y}.png', {
 		maxZoom: 18,
