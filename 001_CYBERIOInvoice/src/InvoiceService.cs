@@ -740,7 +740,7 @@ namespace CYBERIO.Invoice
 					var mainResult = CheckResult(dateTimeResult);
 					if (mainResult != null)
 					{
-						return CreateErrorResponse<List<PrizeInfo>>((Exception)mainResult?.ExceptionData);
+						return CreateErrorResponse<List<PrizeInfo>>(mainResult?.ExceptionData);
 					}
 
 					// The server's prize timestamp matches the one stored on the user, so the
@@ -776,7 +776,7 @@ namespace CYBERIO.Invoice
 					var prizeDataResult = CheckResult(normalPrizeData);
 					if (prizeDataResult != null)
 					{
-						return CreateErrorResponse<List<PrizeInfo>>((Exception)prizeDataResult.ExceptionData);
+						return CreateErrorResponse<List<PrizeInfo>>(prizeDataResult.ExceptionData);
 					}
 					result = Gzip<List<PrizeInfo>>.UnZip(normalPrizeData.Message);
 
@@ -1237,7 +1237,7 @@ namespace CYBERIO.Invoice
 
 				if (erroredResult != null)
 				{
-					return CreateErrorResponse<PairAwardResult>((Exception)erroredResult.ExceptionData);
+					return CreateErrorResponse<PairAwardResult>(erroredResult.ExceptionData);
 				}
 
 				return CreateSucessResponse(result.Result);
