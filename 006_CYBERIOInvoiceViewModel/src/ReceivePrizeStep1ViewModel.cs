@@ -121,8 +121,7 @@ public class ReceivePrizeStep1ViewModel : BaseViewModel
         var response = await ServiceContext.GOVService.GetLocation();
         if (CheckResult(response, true) && response.Result != null)
         {
-            // Stores without both coordinates are dropped before the decimal values are converted
-            // to double. The address is carried over as Notes.
+            // Stores without both coordinates are dropped. The address is carried over as Notes.
             var allLocations = response.Result
                 .Where(x => x.Latitude.HasValue && x.Longitude.HasValue)
                 .ToList();
@@ -132,8 +131,8 @@ public class ReceivePrizeStep1ViewModel : BaseViewModel
                 {
                     StoreName = x.StoreName,
                     Notes = x.Address,
-                    Latitude = (double)x.Latitude.Value,
-                    Longitude = (double)x.Longitude.Value,
+                    Latitude = x.Latitude.Value,
+                    Longitude = x.Longitude.Value,
                 }).ToList();
             }
         }
