@@ -31,8 +31,7 @@ public class MyInvoiceListService : BaseService
         {
             var response = await Task.Run(() =>
             {
-                var invs = localInvoiceRepository.GetTempInvoiceData(period, user);
-                return invs;
+                return localInvoiceRepository.GetTempInvoiceData(period, user);
             });
             return this.CreateSucessResponse(response);
         }

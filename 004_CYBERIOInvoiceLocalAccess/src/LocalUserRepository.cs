@@ -78,9 +78,7 @@ namespace CYBERIO.Invoice.LocalAccess
 
         public UserInfo GetUserInfo()
         {
-            UserInfo? userInfo = this.Table<DBUser>().FirstOrDefault();
-
-            return userInfo;
+            return this.Table<DBUser>().FirstOrDefault();
         }
 
         public void Logout(bool flag)

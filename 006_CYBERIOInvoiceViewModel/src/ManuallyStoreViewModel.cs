@@ -144,10 +144,9 @@ namespace CYBERIO.Invoice.ViewModel
                 this.CardName = memberCard.CARD_NAME;
                 this.CardNum = memberCard.CARD_NUM;
                 this.Note = memberCard.Note;
-                var format = memberCard.BarcodeFormat;
                 // The backing field is set directly, so no change notice is raised during
                 // construction.
-                this.barcodeFormat = (InvAppBarcodeFormat)format; 
+                this.barcodeFormat = (InvAppBarcodeFormat)memberCard.BarcodeFormat;
             }
 
             GoScan = new DelayCommand(async() =>
