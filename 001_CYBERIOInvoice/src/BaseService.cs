@@ -10,11 +10,6 @@ namespace CYBERIO.Invoice
     {
         private string failCode = "-2";
         private string errorExceptionCode = "-1";
-        /// <summary>
-        /// Same value as ReturnCodes.CODE_SUCCESS, so CheckResult treats results built here as
-        /// successful.
-        /// </summary>
-        private string sucessCode = "0000";
 
         /// <summary>
         /// Returns null on success, so callers go on only when the result is null. ExceptionData
@@ -119,7 +114,7 @@ namespace CYBERIO.Invoice
         {
             return new Response()
             {
-                ReturnCode = sucessCode
+                ReturnCode = ReturnCodes.CODE_SUCCESS
             };
         }
 
@@ -127,7 +122,7 @@ namespace CYBERIO.Invoice
         {
             return new Response<T>()
             {
-                ReturnCode = sucessCode,
+                ReturnCode = ReturnCodes.CODE_SUCCESS,
                 Result = data
             };
         }

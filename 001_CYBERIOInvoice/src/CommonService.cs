@@ -342,7 +342,7 @@ namespace CYBERIO.Invoice
                                 {
                                     Message = data.Message,
                                     Info = data.StoreUrl,
-                                    ReturnCode = "6608"
+                                    ReturnCode = ReturnCodes.CODE_APPVERMISS
                                 });
                             }
                             else if (Int32.Parse(versionNum) == Int32.Parse(appCurrentVer))

@@ -252,7 +252,7 @@ namespace CYBERIO.Invoice.RemoteAccess
             }
             else
             {
-                return new Response() { ReturnCode = "0000", Message = "No Exception Log" };
+                return new Response() { ReturnCode = ReturnCodes.CODE_SUCCESS, Message = "No Exception Log" };
             }
         }
 

@@ -159,7 +159,7 @@ namespace CYBERIO.Invoice.ViewModel
 								};
 								Response result = await ServiceContext.UserService.SentCarrierCardData(req);
 
-								if (result.ReturnCode != "0000")
+								if (result.ReturnCode != ReturnCodes.CODE_SUCCESS)
 								{
 									await ShowAlert(result.Message);
 									break;
@@ -266,7 +266,7 @@ namespace CYBERIO.Invoice.ViewModel
 
 								Response result = await ServiceContext.UserService.SentCreditCardData(req);
 
-								if (result.ReturnCode != "0000")
+								if (result.ReturnCode != ReturnCodes.CODE_SUCCESS)
 								{
 									await ShowAlert(result.Message);
 									break;
@@ -474,7 +474,7 @@ namespace CYBERIO.Invoice.ViewModel
 						};
 						var resp = await ServiceContext.UserService.GetCardVerifyCode(req);
 
-						if (resp.ReturnCode != "0000")
+						if (resp.ReturnCode != ReturnCodes.CODE_SUCCESS)
 						{
 							await ShowAlert(resp.Message);
 							HasApplyECommerce = false;

@@ -70,7 +70,7 @@ namespace CYBERIO.Invoice.ViewModel
                     }
                 }
                 // Only the first non-"0000" response is reported, so at most one error is shown.
-                var errorResponse = responses.Where(x => x.ReturnCode != "0000").FirstOrDefault();
+                var errorResponse = responses.Where(x => x.ReturnCode != ReturnCodes.CODE_SUCCESS).FirstOrDefault();
                 if (errorResponse != null)
                 {
                     CheckResult(errorResponse);

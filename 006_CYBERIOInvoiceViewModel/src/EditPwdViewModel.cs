@@ -97,7 +97,7 @@ namespace CYBERIO.Invoice.ViewModel
                     IsLoading = false;
                     await MessageService.Alert("", result.Message, Wordings.Confirm);
                     // Only return code "0000" leaves the page.
-                    if (result.ReturnCode != "0000")
+                    if (result.ReturnCode != ReturnCodes.CODE_SUCCESS)
                     {
                         return;
                     }

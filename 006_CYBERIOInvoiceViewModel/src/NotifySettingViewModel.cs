@@ -244,7 +244,7 @@ namespace CYBERIO.Invoice.ViewModel
 
                 // A checked result may still carry a non-"0000" code; its message is shown even
                 // though the subscription already changed.
-                if (updateResp.ReturnCode != "0000")
+                if (updateResp.ReturnCode != ReturnCodes.CODE_SUCCESS)
                 {
                     await ShowAlert(updateResp.Message);
                 }

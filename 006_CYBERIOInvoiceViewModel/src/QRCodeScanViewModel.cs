@@ -123,7 +123,7 @@ namespace CYBERIO.Invoice.ViewModel
             var parseResp = await ServiceContext.InvoiceService.WeakReadLeftQrCodeHeaderString(qrcodeData);
             // Any return code other than "0000", or a null result, counts as an unreadable
             // invoice. The user is alerted and scanning resumes.
-            if (parseResp.ReturnCode != "0000" || parseResp.Result == null)
+            if (parseResp.ReturnCode != ReturnCodes.CODE_SUCCESS || parseResp.Result == null)
             {
                 await MessageService.Alert(string.Empty, SysCodeText.QRCODE_ALERT_01, Wordings.Confirm);
                 KeepAnalyzing();

@@ -197,7 +197,7 @@ namespace CYBERIO.Invoice.ViewModel
 
             try
             {
-                if (response.ReturnCode != "0000")
+                if (response.ReturnCode != ReturnCodes.CODE_SUCCESS)
                 {
                     return string.Empty;
                 }
