@@ -66,7 +66,7 @@ namespace CYBERIO.Invoice.Extensions
 				item.Quantity = item.Quantity ?? 1;
 				// Only text that parses as a whole int survives. "3" stays 3, while "2.5" fails
 				// int.TryParse and becomes 1.
-				itemDetail.Quantity = (int.TryParse(item.Quantity.ToString(), out realNumber)) ? realNumber : 1;//4269 應數量會有小數點
+				itemDetail.Quantity = (int.TryParse(item.Quantity.ToString(), out realNumber)) ? realNumber : 1;//應數量會有小數點
 				itemDetail.UnitPrice = item.UnitPrice;
 				itemDetail.Amount = item.Amount;
 
