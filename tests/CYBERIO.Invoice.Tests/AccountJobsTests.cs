@@ -2,7 +2,7 @@ using CYBERIO.Invoice.ViewModel;
 
 namespace CYBERIO.Invoice.Tests
 {
-    /// <summary>Issue 9, the account jobs, as a user runs them on the stand-in device against the server stand-in.</summary>
+    /// <summary>The account jobs, as a user runs them on the stand-in device against the server stand-in.</summary>
     public class AccountJobsTests
     {
         static string Press(AppSession s, string text) => s.Send("tap " + s.Device.Current.Items.First(i => i.Text == text && i.Kind is "button" or "check").Number);

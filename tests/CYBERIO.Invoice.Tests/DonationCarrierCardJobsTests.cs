@@ -2,7 +2,7 @@ using CYBERIO.Invoice.ViewModel;
 
 namespace CYBERIO.Invoice.Tests
 {
-    /// <summary>Issue 12: donation, favourite charity, carriers and member cards, on the stand-in device.</summary>
+    /// <summary>Donation, favourite charity, carriers and member cards, on the stand-in device.</summary>
     public class DonationCarrierCardJobsTests
     {
         /// <summary>Signed in, the award notice answered, row <paramref name="menuRow"/> of the menu open.</summary>

@@ -1,6 +1,6 @@
 namespace CYBERIO.Invoice.Tests
 {
-    /// <summary>Issue 10: home and barcode, the invoice list, scanning and typing in an invoice, on the stand-in device.</summary>
+    /// <summary>Home and barcode, the invoice list, scanning and typing in an invoice, on the stand-in device.</summary>
     public class InvoiceJobsTests
     {
         /// <summary>Signed in, the award notice answered, the invoice list (發票存摺) open.</summary>
