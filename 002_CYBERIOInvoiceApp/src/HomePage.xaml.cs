@@ -1,5 +1,8 @@
 using CommunityToolkit.Mvvm.Messaging;
 using CYBERIO.Invoice.ViewModel;
+using Microsoft.Maui.Storage;
+using Newtonsoft.Json;
+using static CYBERIO.Invoice.App.ConstantParameter;
 
 namespace CYBERIO.Invoice.App;
 
