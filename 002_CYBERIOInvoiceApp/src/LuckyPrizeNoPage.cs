@@ -7,6 +7,8 @@ namespace CYBERIO.Invoice.App;
 
 public partial class LuckyPrizeNoPage : ContentView
 {
+    // Despite the Page suffix, this is a ContentView embedded in another page, with a hand-built
+    // layout.
 	/// <summary>
 	/// Every value comes from bindings, so BindingContext must carry the prize properties.
 	/// </summary>
