@@ -78,14 +78,14 @@ public partial class ChangeMonthView : ContentView
 		InitializeComponent();
 	}
 
-    private void PressStackLayout_Click(object sender, EventArgs e)
+    private void OnPreMonthClick(object sender, EventArgs e)
     {
         // DynamicInvoke boxes the int and calls handlers by reflection, so a handler exception
         // arrives wrapped in TargetInvocationException.
         OnChange?.DynamicInvoke(this, 0);
     }
 
-    private void PressStackLayout_Click_1(object sender, EventArgs e)
+    private void OnNextMonthClick(object sender, EventArgs e)
     {
         OnChange?.DynamicInvoke(this, 1);
     }
