@@ -22,11 +22,11 @@ public partial class HomePage : BasePage
 		bannerCarouselView1.AndroidScroll += BannerCarouselView1_AndroidScroll;
 	}
 
-    private void BannerCarouselView1_AndroidScroll(object re, bool e)
+    private void BannerCarouselView1_AndroidScroll(object sender, bool scrollEnded)
     {
 		// True means the Android scroll has ended; the flag is kept so later Scrolled events do
 		// not restart the timer mid-swipe.
-		if (e)
+		if (scrollEnded)
 		{
 			isScrollEnd = true;
 			timer?.Start();
