@@ -139,6 +139,7 @@ public class MyInvoiceListService : BaseService
         DateTime startDate,endDate;
         try
         {
+            //由查詢時間早至近為呼叫財政部離線模式api順序
             periods = periods.OrderBy(s => s).ToList();
             //財政部的起訖條件於月初查詢時，需要往前查一個月
             startDate = periods.First().YYYMMToDateTime().Value.AddMonths(-1).AddDays(-5);
@@ -148,9 +149,6 @@ public class MyInvoiceListService : BaseService
 
             return await Task.Run(() =>
                 {
-                    //由查詢時間早至近為呼叫財政部離線模式api順序
-                    periods = periods.OrderBy(s => s).ToList();
-
                     var request = new CarrierInvoiceReq()
                     {
                         StartDate = startDate.ToString("yyyy/MM/dd"),
