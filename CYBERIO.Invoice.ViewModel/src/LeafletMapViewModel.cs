@@ -202,8 +202,8 @@ namespace CYBERIO.Invoice.ViewModel
                 return;
             }
 
-            // Zoom 16, centred on the user.
-            string mapScript = $" L.map('map').setView([{MyLocation.Latitude},{MyLocation.Longitude}], 16);";
+            // Zoom 16, centred on the user; the coordinates are written with a decimal point whatever the phone's language.
+            string mapScript = FormattableString.Invariant($" L.map('map').setView([{MyLocation.Latitude},{MyLocation.Longitude}], 16);");
 
             string notes = "";
             if (MarkLocations != null)
@@ -212,7 +212,7 @@ namespace CYBERIO.Invoice.ViewModel
                 {
                     // Each entry begins with a comma so it can follow the user's own entry in the
                     // array literal.
-                    notes += $",['<b>{EncodePopupText(ex.StoreName)}</b><br>{EncodePopupText(ex.Notes)}',{ex.Latitude},{ex.Longitude}]";
+                    notes += FormattableString.Invariant($",['<b>{EncodePopupText(ex.StoreName)}</b><br>{EncodePopupText(ex.Notes)}',{ex.Latitude},{ex.Longitude}]");
                 }
             }
 
@@ -221,11 +221,11 @@ namespace CYBERIO.Invoice.ViewModel
             {
                 // Entry 0 is always the user's own position, which the script draws with the
                 // default icon and an open popup; the rest get the red icon.
-                myLocation = $"[['現在位置',{MyLocation.Latitude},{MyLocation.Longitude}]];";
+                myLocation = FormattableString.Invariant($"[['現在位置',{MyLocation.Latitude},{MyLocation.Longitude}]];");
             }
             else
             {
-                myLocation = $"[['現在位置',{MyLocation.Latitude},{MyLocation.Longitude}]{notes}];";
+                myLocation = FormattableString.Invariant($"[['現在位置',{MyLocation.Latitude},{MyLocation.Longitude}]{notes}];");
             }
 
 

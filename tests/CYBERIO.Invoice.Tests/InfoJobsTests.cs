@@ -1,3 +1,4 @@
+using System.Globalization;
 using CYBERIO.Invoice.Device;
 using CYBERIO.Invoice.ViewModel;
 
@@ -52,10 +53,20 @@ namespace CYBERIO.Invoice.Tests
             Assert.Contains("[launcher] map: 臺北市中正區忠孝西路一段114號", s.Device.Log);
             s.Send("back"); s.Send("back"); s.Send("back");
             s.Tap("附近領獎地點");
-            var map = s.Send("answer 1");
-            Assert.Contains("[LeafletMapPage]", map);
-            Assert.Contains("['現在位置',25.0478,121.517],[' 臺灣銀行 館前分行 臺北市中正區館前路49號',25.0445,121.5154],[' 臺北北門郵局", map);
-            Assert.DoesNotContain("大安分行", map);
+            // A phone in a language that writes a decimal comma still gets the map's coordinates with a point.
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var map = s.Send("answer 1");
+                Assert.Contains("[LeafletMapPage]", map);
+                Assert.Contains("setView([25.0478,121.517], 16)", map);
+                Assert.Contains("['現在位置',25.0478,121.517],[' 臺灣銀行 館前分行 臺北市中正區館前路49號',25.0445,121.5154],[' 臺北北門郵局", map);
+                Assert.DoesNotContain("大安分行", map);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         [Fact]
