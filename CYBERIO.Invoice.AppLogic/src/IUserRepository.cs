@@ -32,7 +32,7 @@ namespace CYBERIO.Invoice
             Response AppCarRegOTP(AppCarRegOTPInfo req);
 
             //忘記密碼
-            Response Forget();
+            Response Forget(RegisterAndForgetInfo info = null);
 
             //主畫面資訊
             Response<MainData> GetMainPageData(MainDataRequest data);

@@ -148,11 +148,11 @@ namespace CYBERIO.Invoice
             }
         }
 
-        public async Task<Response> Forget()
+        public async Task<Response> Forget(RegisterAndForgetInfo info = null)
         {
             try
             {
-                return await Task.Run(() => userRepository.Forget());
+                return await Task.Run(() => userRepository.Forget(info));
             }
             catch (Exception ex)
             {

@@ -102,12 +102,12 @@ namespace CYBERIO.Invoice.RemoteAccess
         /// 忘记密码
         /// </summary>
         /// <returns></returns>
-        public Response Forget()
+        public Response Forget(RegisterAndForgetInfo info = null)
         {
-            // Posts no body, so the server must identify the user from the headers alone.
+            // Without info no body is posted, so the server must identify the user from the headers alone.
             var api = Path.Combine(Url, "User/ForgetVerificationCode");
             TPHttpClient http = new TPHttpClient(api, Timeout);
-            return http.PostRequest<Response>(GetUserHeader());
+            return info == null ? http.PostRequest<Response>(GetUserHeader()) : http.PostJsonRequest<Response>(info, GetUserHeader());
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace CYBERIO.Invoice.RemoteAccess
         public Response UpdateToken(TokenUpdateReq req)
         {
             // Serializes the TokenUpdateReq as the request body.
-            var api = Path.Combine(Url, "User/GetInitialData");
+            var api = Path.Combine(Url, "User/UpdateToken");
             TPHttpClient http = new TPHttpClient(api, Timeout);
             return http.PostJsonRequest<Response>(req, GetUserHeader());
         }

@@ -94,8 +94,7 @@ namespace CYBERIO.Invoice.ViewModel
                 {
                     using (this.LoadingScope)
                     {
-                        // The Mobile and Email values are not passed to Forget.
-                        var req = await ServiceContext.UserService.Forget();
+                        var req = await ServiceContext.UserService.Forget(new RegisterAndForgetInfo { PhoneNo = Mobile, Email = Email });
                         if (this.CheckResult(req))
                         {
                             // If CheckSkip is true, the method returns without the barcode alert

@@ -203,7 +203,7 @@ namespace CYBERIO.Invoice.InvoiceServer
 			return Ok(new GoogleAuth { AccessToken = "ya29." + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(authCode))).ToLowerInvariant() });
 		}
 
-		public Response GetInitialData(TokenUpdateReq req, IHeaderDictionary headers)
+		public Response UpdateToken(TokenUpdateReq req, IHeaderDictionary headers)
 		{
 			var user = FindUser(headers["Token"].ToString(), headers["ValidationToken"].ToString());
 			if (user != null && req?.Token != null) user.User.PushToken = req.Token;

@@ -105,6 +105,21 @@ namespace CYBERIO.Invoice.Tests
         }
 
         [Fact]
+        public async Task PushTokenAndForgottenCodeRequestsCarryTheirOwnRouteAndValues()
+        {
+            var user = db.Member;
+            db.User.UpdateUserInfo(user);
+            var users = new UserService(new UserRepository(server.Url, 5000, () => user, app), db.User);
+
+            users.UpdatePushToken(user, "push-2", "Android", "dev-1");
+            await users.Forget(new RegisterAndForgetInfo { PhoneNo = "0912345678", Email = "a@b.tw" });
+            Assert.Equal(new[] { "/User/UpdateToken", "/User/ForgetVerificationCode" }, server.Seen.Select(s => s.Path));
+            Assert.Contains("\"Token\":\"push-2\"", server.Seen[0].Body);
+            Assert.Contains("\"PhoneNo\":\"0912345678\",\"Email\":\"a@b.tw\"", server.Seen[1].Body);
+            Assert.Equal("push-2", db.User.GetUserInfo().PushToken);
+        }
+
+        [Fact]
         public async Task ServerErrorsAndTimeoutsComeBackAsErrorResponses()
         {
             var gov = new GOVService(new GOVRepository(server.Url, 500, () => null, app));
