@@ -87,8 +87,13 @@ namespace CYBERIO.Invoice.App.Droid
                         return;
                     }
 
+                    // Android 7 and newer refuse a file:// URI; the package is handed on as a content:// URI
+                    // of MAUI Essentials' file provider, with read permission granted to the installer.
+                    var context = Platform.CurrentActivity;
+                    var uri = AndroidX.Core.Content.FileProvider.GetUriForFile(context, context.PackageName + ".fileProvider", new Java.IO.File(path));
                     Intent intent = new Intent(Intent.ActionView);
-                    intent.SetDataAndType(Android.Net.Uri.Parse("file://" + path), "application/vnd.android.package-archive");
+                    intent.SetDataAndType(uri, "application/vnd.android.package-archive");
+                    intent.AddFlags(ActivityFlags.GrantReadUriPermission);
 
                     Platform.CurrentActivity.StartActivity(intent);
                     // The result is true once the installer intent starts, not when installation
