@@ -38,6 +38,8 @@ public class TPStackLayoutHandler : LayoutHandler
     }
     public override void UpdateValue(string property)
     {
+        // The mapper first takes the changed value into the handler, then the drawable is built from it.
+        base.UpdateValue(property);
         var d = Context.Resources.DisplayMetrics.Density;
         if (FillBackgroundColor != null)
         {
@@ -76,7 +78,6 @@ public class TPStackLayoutHandler : LayoutHandler
             drawable.SetShape(ShapeType.Oval);
         }
         Microsoft.Maui.Controls.Platform.ViewExtensions.SetBackground(PlatformView, drawable);
-        base.UpdateValue(property);
     }
     #endregion
 
